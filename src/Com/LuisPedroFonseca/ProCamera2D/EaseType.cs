@@ -1,0 +1,13 @@
+namespace Com.LuisPedroFonseca.ProCamera2D
+{
+	public enum EaseType
+	{
+		/// <summary>
+		/// Easing curve applied to camera transitions.
+		/// </summary>
+		EaseInOut,
+		EaseOut,
+		EaseIn,
+		Linear
+	}
+}

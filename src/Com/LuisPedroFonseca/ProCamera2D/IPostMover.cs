@@ -1,0 +1,12 @@
+namespace Com.LuisPedroFonseca.ProCamera2D
+{
+	/// <summary>
+	/// PMOrder sets the order of post movers.
+	/// </summary>
+	public interface IPostMover {
+
+		void PostMove(float deltaTime);
+
+		int PMOrder { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+using Moba;
+using Moba.Msg;
+using UnityEngine;
+
+/// <summary>
+/// Uses Monster behaviour unchanged, as its own distinct type.
+/// </summary>
+public class MeleeMinion : Monster
+{
+}

@@ -1,0 +1,7 @@
+using Moba;
+using Moba.Msg;
+using UnityEngine;
+
+public class SiegeMinion : Monster
+{
+}
