@@ -90,7 +90,7 @@ public class Buff {
         }
 
         //AD
-        if(type == BuffType.AD) {
+        if(type == BuffType.Damage) {
             owner.buffValue.damage += value;
             owner.UpdateDamage();
         }
@@ -135,7 +135,7 @@ public class Buff {
         }
 
         //AD
-        if(type == BuffType.AD) {
+        if(type == BuffType.Damage) {
             owner.buffValue.damage -= value;
         }
 

@@ -1,5 +1,3 @@
-using Moba;
-using Moba.Msg;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Moba;
-using Moba.Msg;
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
@@ -67,8 +65,8 @@ public class Dragon : JungleMonster
 			return;
 		}
 
-		// Below Super, only B is tried before A.
-		if (tier < Tier.Super) {
+		// Below Gold (the Super band), only B is tried before A.
+		if (tier < Tier.Gold) {
 			SkillA();
 			return;
 		}
@@ -86,8 +84,8 @@ public class Dragon : JungleMonster
 			return;
 		}
 
-		// Super tier stops here. Mega also gets F and E.
-		if (tier < Tier.Mega) {
+		// The Super band (Gold, Platinum) stops here. Mega (Diamond and up) also gets F and E.
+		if (tier < Tier.Diamond) {
 			SkillA();
 			return;
 		}

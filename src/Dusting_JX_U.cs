@@ -1,4 +1,3 @@
-using Moba;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Animations;

@@ -36,6 +36,7 @@ public struct StoreItemData {
 /// </summary>
 [Flags]
 public enum TargetTags {
+	None = 0,
 	Champion = 1,
 	Monster = 1 << 1,
 	Ground = 1 << 2

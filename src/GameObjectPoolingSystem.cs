@@ -36,7 +36,7 @@ public class GameObjectPoolingSystem
             Spawn(prefab);
         }
     }
-    public static void TryAddPrefab<T>(T prefab, int preSpawnCount) where T : MonoBehaviour
+    public static void TryAddPrefab<T>(T prefab, int preSpawnCount = 0) where T : MonoBehaviour
     {
         TryAddPrefab(prefab.gameObject, preSpawnCount);
     }

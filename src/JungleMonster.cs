@@ -1,5 +1,3 @@
-using Moba;
-using Moba.Msg;
 using System;
 using System.Collections;
 using System.Collections.Generic;

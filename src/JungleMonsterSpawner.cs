@@ -1,4 +1,3 @@
-using Moba;
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;

@@ -1,5 +1,4 @@
 using Com.LuisPedroFonseca.ProCamera2D;
-using GameKit;
 using System.Collections.Generic;
 using UnityEngine;
 

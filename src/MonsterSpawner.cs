@@ -1,4 +1,3 @@
-using Moba;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Moba.Msg;
-using Moba;
 using UnityEngine;
 
 public class Pix : Monster

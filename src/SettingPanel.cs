@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SceneLoading;
 using System;
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
