@@ -1,0 +1,118 @@
+// Stand-in for DG.Tweening.ShortcutExtensions (DOTween core shortcuts): tweens on Transform and Camera.
+using System;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return TweenRunner.Make(target, () => target.position, v => target.position = Snap(v, snapping), endValue, duration, TweenRunner.Lerp);
+        }
+
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return TweenRunner.Make(target, () => target.position.x, v =>
+            {
+                var p = target.position;
+                p.x = snapping ? (float)Math.Round(v) : v;
+                target.position = p;
+            }, endValue, duration, Lerp);
+        }
+
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return TweenRunner.Make(target, () => target.position.y, v =>
+            {
+                var p = target.position;
+                p.y = snapping ? (float)Math.Round(v) : v;
+                target.position = p;
+            }, endValue, duration, Lerp);
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return TweenRunner.Make(target, () => target.localPosition.x, v =>
+            {
+                var p = target.localPosition;
+                p.x = snapping ? (float)Math.Round(v) : v;
+                target.localPosition = p;
+            }, endValue, duration, Lerp);
+        }
+
+        // Rotates along the shortest way to the end angles (DOTween's RotateMode.Fast).
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        {
+            return TweenRunner.Make(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration,
+                (a, b, t) => new Vector3(a.x + DeltaAngle(a.x, b.x) * t, a.y + DeltaAngle(a.y, b.y) * t, a.z + DeltaAngle(a.z, b.z) * t));
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return TweenRunner.Make(target, () => target.localScale, v => target.localScale = v,
+                new Vector3(endValue, endValue, endValue), duration, TweenRunner.Lerp);
+        }
+
+        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
+        {
+            return TweenRunner.Make(target, () => target.localScale.y, v =>
+            {
+                var s = target.localScale;
+                s.y = v;
+                target.localScale = s;
+            }, endValue, duration, Lerp);
+        }
+
+        public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
+        {
+            return TweenRunner.Make(target, () => target.orthographicSize, v => target.orthographicSize = v, endValue, duration, Lerp);
+        }
+
+        // Shakes the camera's local position around where it was at the start (x and y), vibrato
+        // times a second, weaker towards the end with fadeOut; it ends back at the start position.
+        public static Tweener DOShakePosition(this Camera target, float duration, float strength = 3, int vibrato = 10,
+            float randomness = 90, bool fadeOut = true)
+        {
+            var random = new System.Random(vibrato * 7919 + (int)(duration * 1000));
+            Vector3 origin = default(Vector3);
+            int step = -1;
+            Vector3 offset = default(Vector3);
+            return TweenRunner.Add(new Tweener(target, duration, () => origin = target.transform.localPosition, t =>
+            {
+                if (t >= 1f)
+                {
+                    target.transform.localPosition = origin;
+                    return;
+                }
+                int s = (int)(t * duration * Math.Max(1, vibrato));
+                if (s != step)
+                {
+                    step = s;
+                    double angle = random.NextDouble() * Math.PI * 2;
+                    offset = new Vector3((float)Math.Cos(angle), (float)Math.Sin(angle), 0);
+                }
+                float power = strength * (fadeOut ? 1f - t : 1f);
+                target.transform.localPosition = origin + offset * power;
+            }) { ease = Ease.Linear });
+        }
+
+        internal static float Lerp(float a, float b, float t)
+        {
+            return a + (b - a) * t;
+        }
+
+        static float DeltaAngle(float from, float to)
+        {
+            float d = (to - from) % 360f;
+            if (d > 180f) d -= 360f;
+            if (d < -180f) d += 360f;
+            return d;
+        }
+
+        static Vector3 Snap(Vector3 v, bool snapping)
+        {
+            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
+        }
+    }
+}

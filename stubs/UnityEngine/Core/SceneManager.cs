@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine): loads run the builder the host
+// registered (Engine.RegisterScene) at the end of the frame, after destroying what is not DontDestroyOnLoad.
+using UnityEngine;
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static void LoadScene(string sceneName)
+        {
+            if (!Engine.HasScene(sceneName)) { Unknown(sceneName); return; }
+            Engine.RequestScene(sceneName);
+        }
+
+        /// <summary>Progress rises to 0.9 over three frames; the scene loads at the end of the next frame that allows activation.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            if (!Engine.HasScene(sceneName)) { Unknown(sceneName); return null; }
+            var op = new AsyncOperation(sceneName);
+            Engine.asyncOps.Add(op);
+            return op;
+        }
+
+        static void Unknown(string name) =>
+            Engine.Log("Error: Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.Renderer, SpriteRenderer and TrailRenderer (Unity rendering): the fields the game
+// sets; nothing is drawn. Bounds come from the transform (sprite size times lossy scale).
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material m_Material;
+
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+
+        public Material material
+        {
+            get { return m_Material ?? (m_Material = new Material { name = "Sprites-Default" }); }
+            set { m_Material = value; }
+        }
+
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sprite == null) return base.bounds;
+                var b = sprite.bounds;
+                var s = transform.lossyScale;
+                var size = new Vector3(b.size.x * System.Math.Abs(s.x), b.size.y * System.Math.Abs(s.y), 0f);
+                var c = transform.position + new Vector3(b.center.x * s.x, b.center.y * s.y, 0f);
+                return new Bounds(c, size);
+            }
+        }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public bool emitting { get; set; } = true;
+        public void Clear() { }
+    }
+}
