@@ -207,7 +207,7 @@ public class ChampionCard : Product, ISave
 			() => 
 			{
 				// Reward amount depends on the tier at the moment the ad finishes.
-				gold += adGold;
+				gold.Acquire(adGold);
 				player.AdGold();
 				if (OnSuccess != null)
 				{

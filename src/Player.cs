@@ -163,7 +163,7 @@ public class Player : SingletonComponent<Player>, ISave {
     }
 
     public void AcquireGem(Credit gem) {
-        this.gem += gem;
+        this.gem.Acquire(gem);
     }
 
     /// <summary>

@@ -70,6 +70,7 @@ public class TierTable : SingletonScriptableObject<TierTable>
     }
     public static int GetAdGold(Tier tier)
     {
-        return instance.tierDatas[(int)tier - 1].adGold;
+        // An unranked (never played) champion gets Bronze's ad gold.
+        return instance.tierDatas[Mathf.Max((int)tier, 1) - 1].adGold;
     }
 }
