@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -20,15 +21,6 @@ public class HitableBody : MonoBehaviour
                 owner_ = GetComponentInParent<Character>();
             }
             return owner_;
-        }
-        set { owner_ = value; }
-    }
-
-    private void Awake()
-    {
-        if (owner_ == null)
-        {
-            owner_ = GetComponentInParent<Character>();
         }
     }
 
@@ -57,5 +49,28 @@ public class HitableBody : MonoBehaviour
     {
         var target = TagToEnum(tag);
         return target != TargetTags.None && (target & mask) != 0;
+    }
+
+    /// <summary>
+    /// Hits the owner of each collider whose tag is in targetTags, once per owner; each accepted
+    /// hit runs attack.OnHit through the target's Hited.
+    /// </summary>
+    public static void HitAll(Collider2D[] colliders, Attack attack, TargetTags targetTags)
+    {
+        var hited = new HashSet<IHitableObject>();
+        for (int i = 0; i < colliders.Length; i++)
+        {
+            var collider = colliders[i];
+            if (!CanHit(collider.tag, targetTags))
+            {
+                continue;
+            }
+            var body = collider.GetComponent<HitableBody>();
+            if (body == null || body.owner == null || !hited.Add(body.owner))
+            {
+                continue;
+            }
+            body.owner.Hited(attack);
+        }
     }
 }

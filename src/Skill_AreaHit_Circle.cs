@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,27 +7,9 @@ public class Skill_AreaHit_Circle : MonoBehaviour, IAreaHit
 {
     [SerializeField] private float radius = 1f;
 
-    /// <summary>
-    /// Each accepted hit runs attack.OnHit through the target's Hited.
-    /// </summary>
     public void Active(Attack attack, TargetTags targetTags)
     {
-        var colliders = Physics2D.OverlapCircleAll(transform.position, radius, Attack.HitableLayerMask);
-        var hited = new HashSet<IHitableObject>();
-        for (int i = 0; i < colliders.Length; i++)
-        {
-            var collider = colliders[i];
-            if (!HitableBody.CanHit(collider.tag, targetTags))
-            {
-                continue;
-            }
-            var body = collider.GetComponent<HitableBody>();
-            if (body == null || body.owner == null || !hited.Add(body.owner))
-            {
-                continue;
-            }
-            body.owner.Hited(attack);
-        }
+        HitableBody.HitAll(Physics2D.OverlapCircleAll(transform.position, radius, Attack.HitableLayerMask), attack, targetTags);
     }
 
     private void OnDrawGizmosSelected()
