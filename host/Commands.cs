@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using PartaGames.Android;
 
 /// <summary>
@@ -31,6 +32,7 @@ call <object> <Method> [args]  a method of a component on <object> (args: number
                             object names for components, ""100 gem"" for types with Parse)
 wait <seconds>              run game time;  step [n]: n frames
 ad ready|notready|finish|skip|fail   the ad service;  permission grant|deny
+scene <name>                load a scene by name (e.g. LevelDrawer, the designer's scene)
 restart [<folder>]          start the game again on the same data folder (the profile stays) or another
 quit";
 
@@ -117,6 +119,7 @@ quit";
             case "show": return true;
             case "help": output.WriteLine(Help); return false;
             case "quit": case "exit": quit = true; return false;
+            case "scene": SceneManager.LoadScene(Need(a, 1, "scene <name>")[0]); Engine.Step(); return true;
             case "restart": Game.Boot(a.Length > 0 ? a[0] : Engine.dataFolder); return true;
             case "tap": Tap(string.Join(" ", Need(a, 1, "tap <name>"))); return false;
             case "set": Need(a, 2, "set <name> <value>"); SetValue(string.Join(" ", a.Take(a.Length - 1)), a[a.Length - 1]); Engine.Step(); return false;

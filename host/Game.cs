@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,6 +10,7 @@ public static class Game
 {
     public static void Boot(string dataFolder)
     {
+        ClearStaticEvents();
         Engine.Reset(dataFolder);
         Prefabs.RegisterAll();
         LobbyScenes.Register();
@@ -17,5 +19,22 @@ public static class Game
         // The load happens at the end of the first frame; the title's Start runs in the second.
         Engine.Step();
         Engine.Step();
+    }
+
+    /// <summary>
+    /// A start is a fresh process: the game's static events (StageManager.OnGameEnd, OnLoadStage,
+    /// OnClearStage, OnInitialStart, QuestManager.OnNewQuest, Translator.OnUpdateLangauge) drop the
+    /// handlers of an earlier start's profile and quests, which would otherwise still credit runs
+    /// and save into this start's data folder.
+    /// </summary>
+    static void ClearStaticEvents()
+    {
+        const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        foreach (var type in typeof(Player).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters) continue;
+            foreach (var e in type.GetEvents(statics))
+                type.GetField(e.Name, statics)?.SetValue(null, null);
+        }
     }
 }

@@ -110,7 +110,7 @@ public static class ScreenView
             parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
         var image = go.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null)
-            parts.Add("<" + image.sprite.name + ">");
+            parts.Add("<" + image.sprite.name + ">" + (image.fillAmount < 1 ? " " + F(image.fillAmount * 100) + "%" : ""));
         var button = go.GetComponent<Button>();
         if (button != null)
             parts.Add(button.interactable && button.enabled && GroupInteractable(go) ? "[button]" : "[button, disabled]");

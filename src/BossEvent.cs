@@ -37,7 +37,7 @@ public class BossEvent : MonoBehaviour {
         nameAnimator = GameObject.Find( "Boss Appear" ).GetComponent<Animator>();
         nameAnimator.gameObject.SetActive( false );
 
-        nameText = nameAnimator.GetComponentInChildren<Text>();
+        nameText = nameAnimator.GetComponentInChildren<Text>(true);
 
         bossPlatformSet = FindObjectOfType<BossPlatformSet>();
         gamePad = FindObjectOfType<GamePad>();

@@ -151,9 +151,12 @@ public abstract class Skill : MonoBehaviour
         return guage != null && 1f <= guage.value && !isActiving;
     }
 
+    /// <summary>
+    /// Every skill takes any skin; subclasses with skinned parts apply it after the base accepts.
+    /// </summary>
     public virtual bool SetSkin(string skinName)
     {
-        return false;
+        return true;
     }
 
     /// <summary>

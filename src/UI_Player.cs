@@ -196,7 +196,7 @@ public class UI_Player : MonoBehaviour
     }
     public void StartStage(string championId, Tier tier)
     {
-        if (!champion.CanStart(tier))
+        if (!player.GetChampion(championId).CanStart(tier))
         {
             throw new Exception($"Tier Error {startButton.tier} ,{champion}");
         }

@@ -19,6 +19,9 @@ public sealed class Session : IDisposable
         this.folder = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(this.folder);
         Engine.echoLog = false;
+        // The ad service's host settings are static: each session starts with a ready ad.
+        UnityEngine.Advertisements.Advertisement.ready = true;
+        UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
         Game.Boot(this.folder);
         commands = new Commands(output);
     }

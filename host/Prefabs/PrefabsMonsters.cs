@@ -126,7 +126,7 @@ public static partial class Prefabs
         var champion = TargetTags.Champion;
 
         // Dragon: the boss. Floats (no gravity), stays put, tries its skills by tier.
-        var dragon = JungleMonster<Dragon>("Dragon", Tiers(400, 0f, 15f), 3f, 2.5f, 0f);
+        var dragon = JungleMonster<Dragon>("Dragon", Tiers(800, 0f, 15f), 3f, 2.5f, 0f);
         var d = dragon.gameObject;
         var look = MonsterLook(d, "dragon", 2.5f);
         var lookSkins = new Dictionary<string, GameObject>();

@@ -60,8 +60,13 @@ public static class LevelDrawerScene
         var body = Prefabs.AnimatorChild(preview, "Body", "Sprites/Champions/ch_masteryi_normal_body");
         preview.AddComponent<ChampionAnimator2>().With("leg", leg).With("body", body);
 
-        foreach (var r in new[] { cam, level, drawerGo, test, preview }) Engine.Wire(r);
-        foreach (var r in new[] { cam, level, drawerGo, test, preview }) r.SetActive(true);
+        // What the editor's inspector would show of the drawer, as texts on the screen.
+        var inspector = Build.Root("Inspector");
+        inspector.AddComponent<LevelDrawerInspector>().drawer = drawer;
+
+        var roots = new[] { cam, level, drawerGo, test, preview, inspector };
+        foreach (var r in roots) Engine.Wire(r);
+        foreach (var r in roots) r.SetActive(true);
     }
 
     /// <summary>A paintable piece: a sprite, solid on the Ground layer for near tiles.</summary>
@@ -83,5 +88,66 @@ public static class LevelDrawerScene
         var holder = Engine.NewPrefab("Spawner holder");
         var s = Prefabs.MonsterSpawnerAt(holder, monsterId, 0, 0);
         return s.gameObject;
+    }
+}
+
+/// <summary>
+/// The editor's inspector of the LevelDrawer, as screen texts: the layer being drawn, the prefab
+/// under the cursor, the parent, the cursor's sorting order and position, what has been placed, and
+/// the camera's x. Also the other dev objects' state (TestBullet rotation, preview animators).
+/// </summary>
+public class LevelDrawerInspector : MonoBehaviour
+{
+    public LevelDrawer drawer;
+    UnityEngine.UI.Text layer, prefab, parent, order, cursor, placed, camera, bullet, animator;
+
+    void Awake()
+    {
+        UnityEngine.UI.Text Line(string name) => Build.Add<UnityEngine.UI.Text>(gameObject, name);
+        layer = Line("Draw Type");
+        prefab = Line("Current Prefab");
+        parent = Line("Parent");
+        order = Line("Cursor Order");
+        cursor = Line("Cursor");
+        placed = Line("Placed");
+        camera = Line("Camera");
+        bullet = Line("TestBullet Rotation");
+        animator = Line("Preview Animators");
+    }
+
+    void LateUpdate()
+    {
+        if (drawer == null) return;
+        var current = Build.Get<GameObject>(drawer, "currentPrefab");
+        var p = Build.Get<Transform>(drawer, "parent");
+        var c = Build.Get<SpriteRenderer>(drawer, "cursor");
+        var stack = Build.Get<System.Collections.Generic.Stack<GameObject>>(drawer, "stack");
+        layer.text = "draw type: " + Build.Get<object>(drawer, "drawType");
+        prefab.text = "prefab: " + (current != null ? current.name : "-") + " (cursor sprite " + (c.sprite != null ? c.sprite.name : "-") + (c.flipX ? ", flipped" : "") + ")";
+        parent.text = "parent: " + (p != null ? p.name : "-");
+        order.text = "cursor: " + c.sortingLayerName + " order " + c.sortingOrder;
+        cursor.text = c.gameObject.activeSelf ? "cursor at " + Fmt(c.transform.position) : "cursor hidden (hold Space)";
+        placed.text = "placed: " + (stack == null || stack.Count == 0 ? "none"
+            : string.Join(", ", System.Linq.Enumerable.Select(stack, o => o.name + " " + Fmt(o.transform.position) + " under " + o.transform.parent.name)));
+        camera.text = "camera x " + Camera.main.transform.position.x.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+        var test = GameObject.Find("TestBullet");
+        if (test != null) bullet.text = "TestBullet rotation " + Fmt(test.transform.rotation.eulerAngles);
+        var preview = FindObjectOfType<ChampionAnimator2>();
+        if (preview != null)
+        {
+            var leg = Build.Get<Animator>(preview, "leg");
+            var body = Build.Get<Animator>(preview, "body");
+            animator.text = "leg: " + Describe(leg) + " | body: " + Describe(body);
+        }
+    }
+
+    static string Fmt(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
+
+    static string Describe(Animator a)
+    {
+        var parts = new System.Collections.Generic.List<string>();
+        foreach (var name in new[] { "isIdle", "jump" }) parts.Add(name + "=" + a.GetBool(name));
+        if (!string.IsNullOrEmpty(a.lastPlayed)) parts.Add("last " + a.lastPlayed);
+        return string.Join(" ", parts);
     }
 }

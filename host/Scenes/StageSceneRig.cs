@@ -94,6 +94,7 @@ public sealed class StageSceneRig
         var tierPanel = Build.Child(hud, "Tier Panel");
         tierPanel.AddComponent<CanvasGroup>();
         var tierAnimator = tierPanel.AddComponent<Animator>();
+        tierPanel.AddComponent<Image>().sprite = Prefabs.Sprite("Sprites/UI/ui_tier_panel");
         tierIcon = Build.Add<Image>(tierPanel, "Tier Icon");
         tierText = Build.Add<Text>(tierPanel, "Tier Name");
 
@@ -151,11 +152,14 @@ public sealed class StageSceneRig
         var go = Build.Child(hud, "UI_Stage");
         var top = Build.Child(go, "Top Bar");
         top.AddComponent<CanvasGroup>();
+        top.AddComponent<Image>().sprite = Prefabs.Sprite("Sprites/UI/ui_top_bar");
         var ui = go.AddComponent<UI_Stage>();
 
         var slot = Build.Child(go, "Item Slot");
         var hp = Build.Child(go, "HP");
-        var hpBar = hp.AddComponent<HPBar>().With("fillImage", Build.Add<Image>(hp, "HP Fill"));
+        var hpFill = Build.Add<Image>(hp, "HP Fill");
+        hpFill.sprite = Prefabs.Sprite("Sprites/UI/ui_hp_fill");
+        var hpBar = hp.AddComponent<HPBar>().With("fillImage", hpFill);
 
         ui.With("goldText", Build.Label(top, "Gold", "0"))
           .With("scoreText", Build.Label(top, "Score", ""))
@@ -191,9 +195,16 @@ public sealed class StageSceneRig
         var go = Build.Child(parent, name);
         return go.AddComponent<UI_Skill>()
             .With("chargedColor", Color.white).With("chargingColor", new Color(0.5f, 0.5f, 0.5f, 1f))
-            .With("guageImage", Build.Add<Image>(go, name + " Gauge"))
+            .With("guageImage", Icon(go, name + " Gauge", "Sprites/UI/ui_skill_" + name.Substring(name.Length - 1).ToLower()))
             .With("guageText", Build.Label(go, name + " Percent", ""))
             .With("guageDuring", 0.2f);
+    }
+
+    static Image Icon(GameObject parent, string name, string sprite)
+    {
+        var image = Build.Add<Image>(parent, name);
+        image.sprite = Prefabs.Sprite(sprite);
+        return image;
     }
 
     UI_Monster MonsterUI()
@@ -202,7 +213,7 @@ public sealed class StageSceneRig
         var hp = Build.Child(go, "Monster HP");
         var ui = go.AddComponent<UI_Monster>()
             .With("monsterImage", Build.Add<Image>(go, "Monster Face"))
-            .With("hpBar", hp.AddComponent<HPBar>().With("fillImage", Build.Add<Image>(hp, "Monster HP Fill")));
+            .With("hpBar", hp.AddComponent<HPBar>().With("fillImage", Icon(hp, "Monster HP Fill", "Sprites/UI/ui_hp_fill")));
         closed.Add(go);
         return ui;
     }

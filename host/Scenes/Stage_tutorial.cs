@@ -28,9 +28,9 @@ public static class StageTutorialScene
         Prefabs.Box(trigger, 1f, 8f, 0, 4f, true);
         trigger.AddComponent<ArriveStageEvent>().With("eventId", "attack").With("playOnce", true);
 
-        var mage = StageScenes.PlacedMonster(arena, "MageMinion", 8f);
-        var melee = StageScenes.PlacedMonster(arena, "MeleeMinion", 14f);
-        var siege = StageScenes.PlacedMonster(arena, "SiegeMinion", 20f);
+        var mage = StageScenes.PlacedMonster(arena, "MageMinion", 4f);
+        var melee = StageScenes.PlacedMonster(arena, "MeleeMinion", 9f);
+        var siege = StageScenes.PlacedMonster(arena, "SiegeMinion", 14f);
 
         rig.Hud(withStore: false);
         var speechBox = Build.Child(rig.hud, "Tutorial Speech");

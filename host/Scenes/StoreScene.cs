@@ -263,9 +263,15 @@ public static class StoreSceneBuilder
             Bind(Child(d, "btn_replay"), detail, nameof(UI_Quest_Detail.ReplaySpeech));
             Marker(detail, "rewardTutorial", d, "Clear the quest to take its reward.", true);
 
-            // The row template stays active: UI_QuestList pools copies of it, then hides it.
+            // The row template is saved inactive: UI_QuestList pools copies of it, and a copy wakes
+            // (and listens for new quests) only when the list first shows it, so the row on screen
+            // is the one that plays a new quest's script and shows quest 102's stage tutorial.
             var row = Make<UI_Quest>(list, "questTemplate", holder, "quest");
+            hidden.Add(row.gameObject);
             Set(row, "detailPanel", detail);
+            // The row passes four values (champion, condition, current, max): its saved form has
+            // four slots, unlike the detail panel's three.
+            Set(row, "conditionForm", "{0}: {1} <color=white>({2}/{3})</color>");
             Bind(row.gameObject, row, nameof(UI_Quest.OnClick));
             Set(row, "isStartedBorder", Image(row.gameObject, "isStartedBorder", "ui_border_started"));
             Set(row, "canClearBorder", Image(row.gameObject, "canClearBorder", "ui_border_clear"));
