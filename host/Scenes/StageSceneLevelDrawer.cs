@@ -50,8 +50,9 @@ public static class LevelDrawerScene
         // Dev objects with inspector buttons.
         var test = Build.Root("TestBullet");
         test.transform.position = new Vector3(-3, 2, 0);
-        var target = Build.Child(test, "Target");
-        target.transform.localPosition = new Vector3(4, 1, 0);
+        // A separate object: as a child it would turn with the TestBullet that Look turns.
+        var target = Build.Root("TestBullet Target");
+        target.transform.position = new Vector3(1, 3, 0);
         test.AddComponent<TestBullet>().With("param", Vector3.up).With("target", target.transform);
 
         var preview = Build.Root("ChampionAnimator2 Preview");
@@ -64,7 +65,7 @@ public static class LevelDrawerScene
         var inspector = Build.Root("Inspector");
         inspector.AddComponent<LevelDrawerInspector>().drawer = drawer;
 
-        var roots = new[] { cam, level, drawerGo, test, preview, inspector };
+        var roots = new[] { cam, level, drawerGo, test, target, preview, inspector };
         foreach (var r in roots) Engine.Wire(r);
         foreach (var r in roots) r.SetActive(true);
     }
