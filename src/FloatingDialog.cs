@@ -44,6 +44,7 @@ public class FloatingDialog : FloatingUI
     {
         // Both callbacks are optional, so each one is invoked only if set.
         OnAccept?.Invoke();
+        InputManager.RemoveBackButtonEvent(Reject);
         Close();
     }
 

@@ -209,7 +209,7 @@ public abstract class Stage : MonoBehaviour
                 monsterUI.gameObject.SetActive(true);
                 monsterUI.SetMonster(jungleSet.boss);
                 jungleSet.boss.OnKilled += buff => OnAcquireBuff(buff);
-                // Progress updates pause during the jungle fight and restart on exit.
+                // The stage's coroutines stop during the jungle fight; progress is computed in Update.
                 StopAllCoroutines();
             };
 
@@ -221,7 +221,6 @@ public abstract class Stage : MonoBehaviour
             jungleSet.OnExitJungle += () =>
             {
                 monsterUI.gameObject.SetActive(false);
-                StartCoroutine(ProgressUpdating());
             };
         }
 

@@ -225,6 +225,9 @@ public class LobbyTests
             Assert.Contains("adGoldTimeText \"09:59\"", gold);
             Assert.Equal(60, (int)Jinx.gold);
             Assert.Equal(12, (int)Player.instance.gem);
+
+            // An accepted dialog no longer holds the back button: back closes the message, then asks to leave.
+            Assert.Contains("Do you really want to leave?", s.Do("back", "back"));
         }
     }
 
