@@ -81,7 +81,7 @@ namespace DG.Tweening
                 if (!t.active || t.parent != null) continue;
                 try
                 {
-                    t.Advance(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                    t.Advance(Time.deltaTime);
                 }
                 catch (Exception e)
                 {

@@ -8,13 +8,10 @@ namespace DG.Tweening
     {
         internal bool active = true;      // false once killed or completed
         internal bool isPlaying = true;   // tweens play from creation
-        internal bool started;
-        internal bool isIndependentUpdate;
-        internal float delay;
         internal float elapsed;
         internal Ease ease = Ease.OutQuad;
         internal Sequence parent;
-        internal TweenCallback onPlay, onUpdate, onComplete;
+        internal TweenCallback onPlay, onComplete;
 
         internal abstract float Duration { get; }
 
@@ -27,17 +24,10 @@ namespace DG.Tweening
         internal void Advance(float dt)
         {
             if (!isPlaying) return;
-            if (!started)
-            {
-                elapsed -= delay; // the delay is counted as negative time before the start
-                started = true;
-            }
             elapsed += dt;
-            if (elapsed < 0) return;
             if (!Play()) return;
             if (elapsed > Duration - Epsilon) elapsed = Duration;
             if (!Goto(elapsed)) { active = false; return; }
-            onUpdate?.Invoke();
             if (elapsed >= Duration) Finish();
         }
 
@@ -128,7 +118,7 @@ namespace DG.Tweening
             t.parent = this;
             TweenRunner.Remove(t);
             items.Add(new Item { at = at, tween = t });
-            duration = Math.Max(duration, at + t.delay + t.Duration);
+            duration = Math.Max(duration, at + t.Duration);
             lastStart = at;
         }
 
@@ -148,15 +138,13 @@ namespace DG.Tweening
             {
                 if (item.done) continue;
                 var child = item.tween;
-                float local = time - item.at - child.delay;
+                float local = time - item.at;
                 if (local < -Epsilon) continue;
                 if (!child.active) { item.done = true; continue; }
-                child.started = true;
                 child.Play();
                 float d = child.Duration;
                 if (local > d - Epsilon) local = d;
                 if (!child.Goto(Math.Max(0, local))) return false;
-                child.onUpdate?.Invoke();
                 if (local >= d)
                 {
                     item.done = true;

@@ -4,9 +4,7 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
     }
 
     internal static class Easing
@@ -15,9 +13,7 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return t * (2 - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
                 default: return t;
             }
         }
@@ -76,29 +72,10 @@ namespace DG.Tweening
             return t;
         }
 
-        // Fires when the tween starts playing (after any delay).
+        // Fires when the tween starts playing.
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onPlay = action;
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            t.ease = ease;
-            return t;
-        }
-
-        // true: the tween runs on unscaled time, so it keeps going while Time.timeScale is 0.
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
             return t;
         }
     }

@@ -3,11 +3,11 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small = 0, Medium = 22, Large = 31, Gigantic = 62 }
+    public enum ButtonSizes { Small = 0 }
 
-    public enum InlineEditorModes { GUIOnly, GUIAndHeader, GUIAndPreview, SmallPreview, LargePreview, FullEditor }
+    public enum InlineEditorModes { GUIOnly, FullEditor }
 
-    public enum ObjectFieldAlignment { Left, Center, Right }
+    public enum ObjectFieldAlignment { Center }
 
     public class AssetListAttribute : Attribute
     {

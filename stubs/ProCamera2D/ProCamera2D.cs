@@ -33,7 +33,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         // Kept for callers; the stand-in follows without smoothing.
         public float HorizontalFollowSmoothness = 0.15f;
-        public float VerticalFollowSmoothness = 0.15f;
 
         void Awake()
         {

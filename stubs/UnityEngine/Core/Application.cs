@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static string persistentDataPath => Engine.dataFolder;
 
         public static void OpenURL(string url) => Engine.Log("OpenURL: " + url);
@@ -41,12 +40,7 @@ namespace UnityEngine
         static string Text(object message) => message?.ToString() ?? "Null";
 
         public static void Log(object message) => Engine.Log(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Engine.Log("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Log("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 }

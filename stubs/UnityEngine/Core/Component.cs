@@ -21,13 +21,9 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.tag == t;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -96,19 +92,5 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, until = Time.CurrentTime + time, repeat = repeatRate });
         }
-
-        public void CancelInvoke()
-        {
-            foreach (var i in Engine.invokes) if (ReferenceEquals(i.owner, this)) i.canceled = true;
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (var i in Engine.invokes) if (ReferenceEquals(i.owner, this) && i.method == methodName) i.canceled = true;
-        }
-
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && !i.canceled && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's coroutine types (Unity engine): YieldInstruction, Coroutine, WaitForSeconds(Realtime),
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitUntil, WaitWhile, AsyncOperation.
+// Stand-in for Unity's coroutine types (Unity engine): YieldInstruction, Coroutine, WaitForSeconds,
+// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitWhile, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,37 +40,11 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
-    }
-
-    /// <summary>Waits in unscaled time, counted from the first check (reusable like Unity's).</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        double end = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (end < 0) end = Time.ut + waitTime;
-                if (Time.ut + 1e-5 < end) return true;
-                end = -1;
-                return false;
-            }
-        }
     }
 
     /// <summary>Scene loads (progress to 0.9 over a few frames, then the load once allowSceneActivation) and finished unloads.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity engine): components, activation with Awake/OnEnable/OnDisable,
-// component lookups, Find by name, SendMessage.
+// component lookups, Find by name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Transform)null, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, Transform parent, Type transformType)
         {
@@ -33,7 +29,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -49,8 +44,7 @@ namespace UnityEngine
             if (type.IsAbstract) { Engine.Log("Error: Cannot add component of type " + type.Name + " because it is abstract."); return null; }
             if (typeof(Transform).IsAssignableFrom(type)) return type.IsInstanceOfType(tr) ? tr : tr.ReplaceWith(type);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && !rt.IsAbstract && GetComponent(rt) == null) AddComponent(rt);
+                if (req.m_Type0 != null && !req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = Engine.NewComponent(this, type);
             Engine.Refresh(c);
             return c;
@@ -96,9 +90,6 @@ namespace UnityEngine
                 }
             return default;
         }
-
-        public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, null, false);
-        public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, false);
 
         /// <summary>The first active GameObject with this name ("a/b" matches a child b of an object a).</summary>
         public static GameObject Find(string name)

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Object and UnityEngine.ScriptableObject (Unity engine): names, instance ids,
 // destroyed-null semantics, Instantiate/Destroy/DontDestroyOnLoad/FindObject(s)OfType.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,13 +36,10 @@ namespace UnityEngine
             (T)Engine.Clone(original, null, false, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             (T)Engine.Clone(original, parent, false, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Engine.Clone(original, parent, worldPositionStays, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Engine.Clone(original, null, false, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Engine.Clone(original, parent, false, true, position, rotation);
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, false, false, default, default);
 
         /// <summary>Marks obj for destruction at the end of the frame (a Component: only that component).</summary>
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj);
@@ -67,15 +63,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.Initialize();
-            return so;
-        }
-
         internal void Initialize()
         {
             Engine.Call(this, Engine.Messages(this).Awake);

@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static void ResetLoaded() => loaded.Clear();
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {

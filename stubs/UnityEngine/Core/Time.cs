@@ -7,16 +7,13 @@ namespace UnityEngine
     public static class Time
     {
         internal static double t, ut, ft, levelT;
-        internal static float dt, udt;
+        internal static float dt;
         internal static bool inFixed;
         static float scale = 1;
 
         public static float time => (float)CurrentTime;
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
         public static float unscaledTime => (float)ut;
-        public static float unscaledDeltaTime => udt;
-        public static float realtimeSinceStartup => (float)ut;
-        public static float fixedTime => (float)ft;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeSinceLevelLoad => (float)levelT;
         public static int frameCount { get; private set; }
@@ -27,7 +24,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             t = ut = ft = levelT = 0;
-            dt = udt = 0;
+            dt = 0;
             inFixed = false;
             scale = 1;
             fixedDeltaTime = 0.02f;
@@ -37,7 +34,6 @@ namespace UnityEngine
         internal static void BeginFrame(float unscaled)
         {
             frameCount++;
-            udt = unscaled;
             ut += unscaled;
             dt = unscaled * scale;
             t += dt;

@@ -32,10 +32,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentT == null ? ls : Scale(parentT.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 right { get => Rot(rotation, new Vector3(1, 0, 0)); set => rotation = FromTo(new Vector3(1, 0, 0), value); }
-        public Vector3 up { get => Rot(rotation, new Vector3(0, 1, 0)); set => rotation = FromTo(new Vector3(0, 1, 0), value); }
-        public Vector3 forward => Rot(rotation, new Vector3(0, 0, 1));
 
         /// <summary>The parent (prefabs parked under the hidden asset root report none).</summary>
         public Transform parent
@@ -85,7 +82,6 @@ namespace UnityEngine
             if (index < 0) p.children.Add(this); else p.children.Insert(index, this);
         }
 
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
@@ -98,7 +94,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) => lr = Norm(Mul(lr, Quaternion.Euler(eulers)));
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Random (Unity engine): one shared generator, seedable with InitState.
-using System;
-
 namespace UnityEngine
 {
     public static class Random
@@ -21,15 +19,6 @@ namespace UnityEngine
             if (minInclusive == maxExclusive) return minInclusive;
             if (minInclusive < maxExclusive) return rng.Next(minInclusive, maxExclusive);
             return rng.Next(maxExclusive + 1, minInclusive + 1);
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                var angle = value * 2.0 * Math.PI; var r = Math.Sqrt(value);
-                return new Vector2((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r));
-            }
         }
     }
 }

@@ -22,10 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => GetShape().Contains(point);
-
-        public bool IsTouching(Collider2D other) => other != null && Shape.Overlap(GetShape(), other.GetShape(), 0.01f);
-
         internal abstract Shape GetShape();
 
         internal Vector2 WorldScale() => transform.lossyScale;
@@ -72,9 +68,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; internal set; }
         public Rigidbody2D otherRigidbody { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled => true;
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     // World-space shape: an axis-aligned box or a circle.
@@ -90,12 +83,6 @@ namespace UnityEngine
 
         public static Shape Box(Vector2 center, Vector2 half) => new Shape { center = center, half = half };
         public static Shape Circle(Vector2 center, float radius) => new Shape { circle = true, center = center, radius = radius };
-
-        public bool Contains(Vector2 p)
-        {
-            if (circle) return (p - center).sqrMagnitude <= radius * radius;
-            return Math.Abs(p.x - center.x) <= half.x && Math.Abs(p.y - center.y) <= half.y;
-        }
 
         // Closest point of the shape to p (p itself when inside).
         public Vector2 ClosestPoint(Vector2 p)

@@ -9,10 +9,6 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
-
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
@@ -38,23 +34,10 @@ namespace UnityEngine
 
         // ---------------- casts ----------------
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => First(Cast(origin, 0f, direction, distance, layerMask));
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => Cast(origin, 0f, direction, distance, layerMask).ToArray();
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) => Raycast(start, end - start, (end - start).magnitude, layerMask);
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction) => CircleCast(origin, radius, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance) => CircleCast(origin, radius, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) => First(Cast(origin, radius, direction, distance, layerMask));
 
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction) => CircleCastAll(origin, radius, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance) => CircleCastAll(origin, radius, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) => Cast(origin, radius, direction, distance, layerMask).ToArray();
 
         static RaycastHit2D First(List<RaycastHit2D> hits) => hits.Count > 0 ? hits[0] : default(RaycastHit2D);
@@ -136,20 +119,8 @@ namespace UnityEngine
 
         // ---------------- overlaps ----------------
 
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) => OverlapPointAll(point, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, DefaultRaycastLayers);
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) =>
-            Queryable(layerMask).Where(c => c.GetShape().Contains(point)).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => Overlapping(Shape.Circle(point, radius), layerMask);
 
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) => OverlapBox(point, size, angle, DefaultRaycastLayers);
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle) => OverlapBoxAll(point, size, angle, DefaultRaycastLayers);
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask)
         {
             var rot = Quaternion.Euler(0f, 0f, angle);
@@ -162,25 +133,13 @@ namespace UnityEngine
         static Collider2D[] Overlapping(Shape area, int layerMask) =>
             Queryable(layerMask).Where(c => Shape.Overlap(area, c.GetShape(), 0f)).ToArray();
 
-        // ---------------- ignore pairs ----------------
-
-        static readonly HashSet<Pair> ignored = new HashSet<Pair>();
-
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => IgnoreCollision(collider1, collider2, true);
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
-        {
-            var p = new Pair(collider1, collider2);
-            if (ignore) ignored.Add(p); else ignored.Remove(p);
-        }
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) => ignored.Contains(new Pair(collider1, collider2));
-
         // ---------------- simulation ----------------
 
         static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>(); // pair -> is trigger contact
 
         static Physics2D()
         {
-            Engine.OnReset += () => { contacts.Clear(); ignored.Clear(); };
+            Engine.OnReset += () => { contacts.Clear(); };
         }
 
         /// <summary>One fixed step: move bodies, then send contact messages. Called by Engine.</summary>
@@ -194,7 +153,6 @@ namespace UnityEngine
                 if (Live(body)) Integrate(body, dt, cols, attached);
 
             UpdateContacts(cols, attached);
-            ignored.RemoveWhere(p => p.a == null || p.b == null);
         }
 
         static bool Live(Rigidbody2D rb) => rb != null && rb.simulated && rb.gameObject.activeInHierarchy;
@@ -210,12 +168,6 @@ namespace UnityEngine
             var tr = body.transform;
             var force = body.force;
             body.force = Vector2.zero;
-            if (body.movePosition.HasValue)
-            {
-                body.position = body.movePosition.Value;
-                body.movePosition = null;
-                return;
-            }
             var v = body.velocity;
             if (!body.isKinematic)
             {
@@ -237,7 +189,6 @@ namespace UnityEngine
                     if (c.isTrigger || IsUnder(c.transform, tr)) continue;
                     var rb = attached[c];
                     if (rb != null && (ReferenceEquals(rb, body) || !rb.isKinematic)) continue;
-                    if (ownCols.Any(o => ignored.Contains(new Pair(o, c)))) continue;
                     blockers.Add(c.GetShape());
                 }
                 if (blockers.Count > 0) foreach (var c in ownCols) own.Add(c.GetShape());
@@ -315,7 +266,6 @@ namespace UnityEngine
                     var trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic)) continue;
                     var pair = new Pair(a, b);
-                    if (ignored.Contains(pair)) continue;
                     if (!Shape.Overlap(shapes[a], shapes[b], trigger ? 0f : ContactMargin)) continue;
                     if (current.ContainsKey(pair)) continue;
                     current[pair] = trigger;

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Animator and AnimatorStateInfo (Unity animation): keeps parameters and the current
 // state; nothing animates. A trigger or Play enters a state named after it for Animator.clipLength seconds
 // (scaled by speed), after which the animator is back in "Move" (bool Move set) or "Idle".
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,8 +12,6 @@ namespace UnityEngine
 
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         string state;
         float stateStart;
 
@@ -23,18 +20,13 @@ namespace UnityEngine
         /// <summary>Last trigger set or state played, kept after the state ends (stand-in, for host/tests).</summary>
         public string lastPlayed { get; private set; }
 
-        public void SetTrigger(string name) { triggers.Add(name); Enter(name); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void SetTrigger(string name) => Enter(name);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetInteger(string name, int value) => ints[name] = value;
         public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
 
         public void Play(string stateName) => Enter(stateName);
-        public void Play(string stateName, int layer) => Enter(stateName);
-        public void Play(string stateName, int layer, float normalizedTime) => Enter(stateName);
 
         void Enter(string name)
         {
@@ -82,7 +74,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Animations
 {
-    // Stand-in for UnityEngine.Animations (only imported by src): constraint axes.
-    [Flags]
-    public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
+    // Stand-in for UnityEngine.Animations (only imported by src): this type makes the namespace exist.
+    internal static class NamespacePlaceholder { }
 }

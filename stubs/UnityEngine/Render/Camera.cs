@@ -8,11 +8,6 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public int pixelWidth { get; set; } = 1920;
         public int pixelHeight { get; set; } = 1080;
         public float aspect => pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
@@ -41,19 +36,7 @@ namespace UnityEngine
             return new Vector3(p.x + (v.x - 0.5f) * 2f * orthographicSize * aspect, p.y + (v.y - 0.5f) * 2f * orthographicSize, p.z + v.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            var p = transform.position;
-            return new Vector3((w.x - p.x) / (2f * orthographicSize * aspect) + 0.5f, (w.y - p.y) / (2f * orthographicSize) + 0.5f, w.z - p.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 s) =>
             ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z));
-
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            var v = WorldToViewportPoint(w);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.CanvasGroup (Unity UI): group alpha and interactable flags; Selectable consults it.
+// Stand-in for UnityEngine.CanvasGroup (Unity UI): group alpha and interactable flags.
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
@@ -7,7 +7,5 @@ namespace UnityEngine
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -9,15 +9,12 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public Material material
         {
             get { return m_Material ?? (m_Material = new Material { name = "Sprites-Default" }); }
             set { m_Material = value; }
         }
-
-        public Material sharedMaterial { get { return material; } set { material = value; } }
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
@@ -27,7 +24,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         public override Bounds bounds
         {
@@ -46,7 +42,5 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-        public void Clear() { }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -20,18 +19,8 @@ namespace UnityEngine.Advertisements
         /// <summary>The result the next shown ad reports (host setting, default Finished).</summary>
         public static ShowResult nextResult = ShowResult.Finished;
 
-        public static bool isInitialized => true;
-        public static bool isSupported => true;
-        public static bool isShowing => false;
-
-        public static void Initialize(string gameId) { }
-        public static void Initialize(string gameId, bool testMode) { }
-
         public static bool IsReady() => ready;
-        public static bool IsReady(string placementId) => ready;
 
-        public static void Show() => Show(null, null);
-        public static void Show(string placementId) => Show(placementId, null);
         public static void Show(ShowOptions showOptions) => Show(null, showOptions);
 
         public static void Show(string placementId, ShowOptions showOptions)
