@@ -13,32 +13,17 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return TweenRunner.Make(target, () => target.position.x, v =>
-            {
-                var p = target.position;
-                p.x = snapping ? (float)Math.Round(v) : v;
-                target.position = p;
-            }, endValue, duration, Lerp);
+            return Axis(target, () => target.position, p => target.position = p, 0, endValue, duration, snapping);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return TweenRunner.Make(target, () => target.position.y, v =>
-            {
-                var p = target.position;
-                p.y = snapping ? (float)Math.Round(v) : v;
-                target.position = p;
-            }, endValue, duration, Lerp);
+            return Axis(target, () => target.position, p => target.position = p, 1, endValue, duration, snapping);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return TweenRunner.Make(target, () => target.localPosition.x, v =>
-            {
-                var p = target.localPosition;
-                p.x = snapping ? (float)Math.Round(v) : v;
-                target.localPosition = p;
-            }, endValue, duration, Lerp);
+            return Axis(target, () => target.localPosition, p => target.localPosition = p, 0, endValue, duration, snapping);
         }
 
         // Rotates along the shortest way to the end angles (DOTween's RotateMode.Fast).
@@ -56,12 +41,7 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return TweenRunner.Make(target, () => target.localScale.y, v =>
-            {
-                var s = target.localScale;
-                s.y = v;
-                target.localScale = s;
-            }, endValue, duration, Lerp);
+            return Axis(target, () => target.localScale, v => target.localScale = v, 1, endValue, duration, false);
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
@@ -95,6 +75,18 @@ namespace DG.Tweening
                 float power = strength * (fadeOut ? 1f - t : 1f);
                 target.transform.localPosition = origin + offset * power;
             }) { ease = Ease.Linear });
+        }
+
+        // Tweens one axis (0 x, 1 y) of a vector property, leaving the other axes as they are.
+        static Tweener Axis(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration, bool snapping)
+        {
+            return TweenRunner.Make(target, () => axis == 0 ? get().x : get().y, v =>
+            {
+                var p = get();
+                if (snapping) v = (float)Math.Round(v);
+                if (axis == 0) p.x = v; else p.y = v;
+                set(p);
+            }, endValue, duration, Lerp);
         }
 
         internal static float Lerp(float a, float b, float t)

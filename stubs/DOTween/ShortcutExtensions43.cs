@@ -12,11 +12,17 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return TweenRunner.Make(target, () => target.color.a, v =>
+            return Alpha(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        // Tweens the alpha of a colour property, keeping its r, g and b.
+        internal static Tweener Alpha(Object target, System.Func<Color> get, System.Action<Color> set, float endValue, float duration)
+        {
+            return TweenRunner.Make(target, () => get().a, v =>
             {
-                var c = target.color;
+                var c = get();
                 c.a = v;
-                target.color = c;
+                set(c);
             }, endValue, duration, ShortcutExtensions.Lerp);
         }
     }

@@ -13,12 +13,7 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return TweenRunner.Make(target, () => target.color.a, v =>
-            {
-                var c = target.color;
-                c.a = v;
-                target.color = c;
-            }, endValue, duration, ShortcutExtensions.Lerp);
+            return ShortcutExtensions43.Alpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
