@@ -156,9 +156,9 @@ public static partial class Prefabs
     }
 
     /// <summary>A child with an Animator and a sprite, for animator-typed fields.</summary>
-    internal static Animator AnimatorChild(GameObject parent, string name, string sprite, bool active = true)
+    internal static Animator AnimatorChild(GameObject parent, string name, string sprite)
     {
-        var go = Child(parent, name, 0, 0, active);
+        var go = Child(parent, name);
         Look(go, sprite);
         return go.AddComponent<Animator>();
     }

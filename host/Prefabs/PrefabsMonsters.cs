@@ -114,9 +114,9 @@ public static partial class Prefabs
     }
 
     /// <summary>An inner shot used by Repeat/Multy skills (no cooltime of its own).</summary>
-    static Skill_Shoot Shot(GameObject parent, string name, Shooter shooter, TargetTags tags, float damage = 1f)
+    static Skill_Shoot Shot(GameObject parent, string name, Shooter shooter, TargetTags tags)
     {
-        var s = Skill<Skill_Shoot>(parent, name, SS(0f, 0f), tags, damage);
+        var s = Skill<Skill_Shoot>(parent, name, SS(0f, 0f), tags);
         s.With("shooter", shooter);
         return s;
     }

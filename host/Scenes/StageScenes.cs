@@ -42,12 +42,12 @@ public static class StageScenes
     }
 
     /// <summary>A monster prefab instance placed in a quest stage (not pooled; its Bronze status).</summary>
-    internal static Monster PlacedMonster(GameObject parent, string cls, float x, float y = 0.2f)
+    internal static Monster PlacedMonster(GameObject parent, string cls, float x)
     {
         var prefab = Prefabs.Get<Monster>("Prefabs/Monsters/" + cls);
         var m = Object.Instantiate(prefab, parent.transform);
         m.name = cls;
-        m.transform.localPosition = new Vector3(x, y, 0);
+        m.transform.localPosition = new Vector3(x, 0.2f, 0);
         return m;
     }
 }
