@@ -1,9 +1,9 @@
-using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Sounds and music. Audio is blank here: each play writes one line to the log, e.g. "[sound] coin"
-/// or "[music] bgm_ui 0.3". Volumes are 0..1 and kept in PlayerPrefs.
+/// Sounds and music. Clips are loaded by name from Resources/Sounds; sounds play through one source
+/// at the sound volume, music loops on another that the next track replaces. Volumes are 0..1 and
+/// kept in PlayerPrefs.
 /// </summary>
 public class AudioManager : SingletonComponent<AudioManager>
 {
@@ -13,16 +13,20 @@ public class AudioManager : SingletonComponent<AudioManager>
     public float soundVolume { get; private set; }
     public float musicVolume { get; private set; }
 
-    private string music;
+    private AudioSource sound;
+    private AudioSource music;
     private float musicBaseVolume;
 
     protected override void Initialize()
     {
-        soundVolume = PlayerPrefs.GetFloat(SOUND_VOLUME, 1f);
-        musicVolume = PlayerPrefs.GetFloat(MUSIC_VOLUME, 1f);
+        sound = gameObject.AddComponent<AudioSource>();
+        music = gameObject.AddComponent<AudioSource>();
+        music.loop = true;
+        SetSoundVolume(PlayerPrefs.GetFloat(SOUND_VOLUME, 1f));
+        SetMusicVolume(PlayerPrefs.GetFloat(MUSIC_VOLUME, 1f));
     }
 
-    public static void PlaySound(string name) => instance.PlaySound_(name);
+    public static void PlaySound(string name) => PlaySound(Resources.Load<AudioClip>("Sounds/" + name));
 
     /// <summary>
     /// A null clip plays nothing.
@@ -30,7 +34,7 @@ public class AudioManager : SingletonComponent<AudioManager>
     public static void PlaySound(AudioClip clip)
     {
         if (clip == null) return;
-        instance.PlaySound_(clip.name);
+        instance.PlaySound_(clip);
     }
 
     /// <summary>
@@ -41,26 +45,29 @@ public class AudioManager : SingletonComponent<AudioManager>
     public static void SetSoundVolume(float volume)
     {
         instance.soundVolume = Mathf.Clamp01(volume);
+        instance.sound.volume = instance.soundVolume;
         PlayerPrefs.SetFloat(SOUND_VOLUME, instance.soundVolume);
     }
 
     public static void SetMusicVolume(float volume)
     {
         instance.musicVolume = Mathf.Clamp01(volume);
+        instance.music.volume = instance.musicBaseVolume * instance.musicVolume;
         PlayerPrefs.SetFloat(MUSIC_VOLUME, instance.musicVolume);
     }
 
-    private void PlaySound_(string name)
+    private void PlaySound_(AudioClip clip)
     {
         // Muted sounds are not played at all.
         if (soundVolume <= 0) return;
-        Debug.Log("[sound] " + name);
+        sound.PlayOneShot(clip);
     }
 
     private void PlayMusic_(string name, float volume)
     {
-        music = name;
         musicBaseVolume = volume;
-        Debug.Log("[music] " + music + " " + (musicBaseVolume * musicVolume).ToString("0.##", CultureInfo.InvariantCulture));
+        music.clip = Resources.Load<AudioClip>("Sounds/" + name);
+        music.volume = musicBaseVolume * musicVolume;
+        music.Play();
     }
 }

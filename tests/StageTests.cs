@@ -214,7 +214,7 @@ public class StageTests
             var killed = s.Do("press a", "wait 0.5");
             Assert.True(grump.isDead);
             var buff = Run.buffs.Single();
-            Assert.Contains("[toast] Buff acquired: " + buff.GetName(), killed);
+            Assert.Contains("Toast Message \"Buff acquired: " + buff.GetName() + "\"", killed);
             Assert.Contains("[sound] buff", killed);
             Assert.Contains("- HUD/UI_Monster/Monster Face", killed);
             Assert.Contains(buff, Champ.buffs);
@@ -249,7 +249,7 @@ public class StageTests
 
             s.Do("tap Buy long_sword");
             var sword = s.Do("tap Purchase Accept");
-            Assert.Contains("[toast] Buff acquired: Long Sword", sword);
+            Assert.Contains("Toast Message \"Buff acquired: Long Sword\"", sword);
             Assert.Contains("Store Owner Script \"Thanks for shopping! Come back anytime.\"", sword);
             Assert.Contains("Buy long_sword [button, disabled]", sword);    // owned for this run
             Assert.Equal(200, (int)Card.gold);
@@ -271,6 +271,7 @@ public class StageTests
             Assert.NotEqual(first.id, second.id);
             Assert.Contains("Buy random_buff [button, disabled]", swapped);  // 30 gold left
             Assert.Equal(30, (int)Card.gold);
+            Assert.Contains("- Toast(Clone)/Toast Message", s.Do("wait 2"));
         }
     }
 

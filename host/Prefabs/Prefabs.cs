@@ -25,6 +25,7 @@ public static partial class Prefabs
         JungleMonsters();
         PlatformSets();
         QuestUI();
+        ToastUI();
     }
 
     /// <summary>A registered prefab's component (throws when the prefab is missing).</summary>

@@ -124,4 +124,12 @@ public static partial class Prefabs
         checker.AddComponent<InGameQuestChecker>().With("text", Build.Add<UnityEngine.UI.Text>(checker, "Quest Check"));
         Register("Prefabs/InGameQuestChecker", checker);
     }
+
+    static void ToastUI()
+    {
+        var toast = Engine.NewPrefab("Toast");
+        toast.AddComponent<RectTransform>();
+        toast.AddComponent<Toast>().With("text", Build.Add<UnityEngine.UI.Text>(toast, "Toast Message"));
+        Register("Prefabs/Toast", toast);
+    }
 }
