@@ -167,9 +167,11 @@ public abstract class Champion : Character {
         if(posionItem == null) {
             return;
         }
-        // Only a potion with a duration adds a buff; either way the potion is used up.
+        // A potion with a duration adds a buff, an immediate one acts once; either way the potion is used up.
         if(posionItem.hasDuring) {
             AddBuff(posionItem.GetBuff());
+        } else {
+            posionItem.GetBuff().Active(this);
         }
         posionItem = null;
         if(OnUpdatePosionItem != null) OnUpdatePosionItem();
@@ -396,11 +398,9 @@ public abstract class Champion : Character {
 
     protected void UltimateEffect() {
         AudioManager.PlaySound("ultimate");
-        // Both time-scale calls use this champion as the key, so the removal applies only to this
-        // slow.
-        TimeManager.instance.AddTimeScale(ultTimeScale, this);
+        // The slow takes a key of its own, so a second ultimate or the death slow can overlap it.
+        TimeManager.instance.AddTimeScale(ultTimeScale, ultSlowDuring);
         ultimateAnimator.Play("UltimateEffect");
-        TimeManager.instance.RemoveTimeScale(ultSlowDuring, this);
     }
 
     public virtual bool SkillU(Skill.Option option, IHitableObject target = null) {

@@ -132,7 +132,7 @@ public abstract class Quest : ISave {
     }
 
     public void BugClear() {
-
+        currentProgress = maxProgress;
     }
 
     public string GetTitle() {

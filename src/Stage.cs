@@ -106,6 +106,7 @@ public abstract class Stage : MonoBehaviour
         if (this is QuestStage)
         {
             GeneratePlatformSets();
+            mapLength = platformSets.Count;
 
             currentSet = platformSets[0];
         }

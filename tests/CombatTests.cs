@@ -77,6 +77,22 @@ public class CombatTests
     }
 
     [Fact]
+    public void MasterYiUltimateRightAfterBSlowsTimeWithoutClashingWithBsSlow()
+    {
+        using (var s = Stage(BuyMasterYi))
+        {
+            var b = s.Do("hold a", "wait 0.6", "release a");             // a charged B
+            Assert.Contains("[sound] ultimate", b);
+            var u = s.Do("press u");
+            Assert.DoesNotContain("Exception", u);
+            Assert.Contains("[sound] ultimate", u);
+            Assert.Equal(0.1f, Time.timeScale, 3);
+            s.Do("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    [Fact]
     public void HeldAttackFiresSkillB()
     {
         using (var s = Stage())

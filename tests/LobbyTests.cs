@@ -235,7 +235,7 @@ public class LobbyTests
     public void QuestIsReadClaimedAndItsNextQuestsEventStageStarts()
     {
         string folder;
-        using (var s = Lobby()) { folder = s.folder; SaveQuest(101, 5); }   // five minions killed
+        using (var s = Lobby()) { folder = s.folder; s.Do("press Backslash"); }   // the debug key completes it
         using (var s = Lobby(folder))
         {
             Assert.Contains("questButtonFlag/label \"!\"", Screen());

@@ -47,6 +47,7 @@ public class QuestStageTests
         {
             var start = StartQuestStage(s);
             Assert.Contains("scene: Stage_tutorial", start);
+            Assert.Contains("Map Progress [slider 0 of 0..1]", start);
             Assert.Contains("Speech Text \"Welcome to the training grounds!\"", start);
             Assert.Contains("Tutorial Speech \"Move with the arrows, jump with the jump button\"", start);
             Assert.DoesNotContain("Attack Button", start);

@@ -412,6 +412,19 @@ public class StageTests
     }
 
     [Fact]
+    public void TheSavedCameraShakeSettingHoldsInTheStageAndItsPausePanel()
+    {
+        using (var s = Stage(lobby => lobby.Do("tap btn_setting", "set shakeToggle off", "tap settingWindow/btn_close")))
+        {
+            Assert.DoesNotContain("[shake]", s.Do("press u", "wait 4"));
+            Assert.Contains("shakeToggle \"Camera shake\" [toggle off]", s.Do("tap Pause Button"));
+            s.Do("set shakeToggle on", "tap Resume");
+            Champ.skill_U.Charge(25f);
+            Assert.Contains("[shake] Explosion(Large)", s.Do("press u", "wait 4"));
+        }
+    }
+
+    [Fact]
     public void PauseByBackOrButtonResumesRetriesOrExitsAfterConfirming()
     {
         using (var s = Stage())
@@ -516,13 +529,16 @@ public class StageTests
     [Fact]
     public void ShopBuffsTurnStatsOnAndTimedOnesOff()
     {
-        using (var s = Stage(_ => { Card.AcquireGold(230); Player.instance.AcquireGem(Credit.Gem(3)); }))
+        using (var s = Stage(_ => { Card.AcquireGold(260); Player.instance.AcquireGem(Credit.Gem(3)); }))
         {
             OpenShop(s);
             Hit(Champ, 50);
             s.Do("tap Buy ruby_crystal", "tap Purchase Accept");
             Assert.Equal(240, Champ.maxHp);
             Assert.Equal(190, Champ.hp);                             // healed by the increase only
+            Hit(Champ, 100);
+            s.Do("tap Buy health_potion", "tap Purchase Accept", "press posion");
+            Assert.Equal(162, Champ.hp);                             // 30% of 240 at once
             s.Do("tap Buy shield_potion", "tap Purchase Accept", "press posion");
             s.Do("tap Buy elixir", "tap Purchase Accept", "press posion");
             Assert.Equal(13f, Champ.damage, 3);

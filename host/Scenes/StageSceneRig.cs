@@ -359,6 +359,9 @@ public sealed class StageSceneRig
     {
         var go = Build.Child(hud, "Pause Panel");
         var m = go.AddComponent<FloatingMessage>().With("messageText", Build.Label(go, "Pause Title", "Paused"));
+        // The settings sit in the pause panel; their SettingPanel is on the HUD, so it applies the
+        // saved camera shake when the stage loads.
+        StoreSceneBuilder.SettingControls(hud.AddComponent<SettingPanel>(), go);
         closed.Add(go);
         return m;
     }

@@ -29,6 +29,23 @@ public static class StoreSceneBuilder
         Build.Activate(root);
     }
 
+    /// <summary>The settings' controls under go, wired to panel: volumes, camera shake, language.</summary>
+    public static void SettingControls(SettingPanel panel, GameObject go)
+    {
+        Build.TrLabel(go, "musicLabel", "ui_music");
+        var music = Build.Make<Slider>(panel, "musicSlider", go);
+        Build.Make<Text>(panel, "musicText", go);
+        Build.TrLabel(go, "soundLabel", "ui_sound");
+        var sound = Build.Make<Slider>(panel, "soundSlider", go);
+        Build.Make<Text>(panel, "soundText", go);
+        Build.Tr(Build.Make<Toggle>(panel, "shakeToggle", go).gameObject, "ui_camera_shake");
+        Build.TrLabel(go, "languageLabel", "ui_language");
+        var language = Build.Make<Dropdown>(panel, "languageDropdown", go);
+        music.onValueChanged.AddListener(panel.SetMusicVolume);
+        sound.onValueChanged.AddListener(panel.SetSoundVolume);
+        language.onValueChanged.AddListener(panel.SelectLanguage);
+    }
+
     /// <summary>The scene's parts, made in hierarchy (drawing) order.</summary>
     class Builder
     {
@@ -292,19 +309,7 @@ public static class StoreSceneBuilder
             open.onClick.AddListener(() => window.SetActive(true));
             Tr(Build.Btn(window, "btn_close", () => window.SetActive(false)).gameObject, "ui_close");
             var panel = Build.Add<SettingPanel>(window, "setting");
-            var go = panel.gameObject;
-            TrLabel(go, "musicLabel", "ui_music");
-            var music = Make<Slider>(panel, "musicSlider", go);
-            Make<Text>(panel, "musicText", go);
-            TrLabel(go, "soundLabel", "ui_sound");
-            var sound = Make<Slider>(panel, "soundSlider", go);
-            Make<Text>(panel, "soundText", go);
-            Tr(Make<Toggle>(panel, "shakeToggle", go).gameObject, "ui_camera_shake");
-            TrLabel(go, "languageLabel", "ui_language");
-            var language = Make<Dropdown>(panel, "languageDropdown", go);
-            music.onValueChanged.AddListener(panel.SetMusicVolume);
-            sound.onValueChanged.AddListener(panel.SetSoundVolume);
-            language.onValueChanged.AddListener(panel.SelectLanguage);
+            SettingControls(panel, panel.gameObject);
             hidden.Add(window);
         }
 
