@@ -16,7 +16,6 @@ public static partial class Prefabs
         // Prefabs live under the engine's asset root, which survives Engine.Reset: build them once.
         if (all.TryGetValue("Jinx", out var jinx) && jinx != null) return;
         all.Clear();
-        Art();
         Effects();
         Items();
         Bullets();
@@ -161,29 +160,5 @@ public static partial class Prefabs
         var go = Child(parent, name);
         Look(go, sprite);
         return go.AddComponent<Animator>();
-    }
-
-    // ---------------------------------------------------------------- art placeholders
-
-    /// <summary>
-    /// Blank sprite sheets the code loads with Resources.LoadAll (SpriteStorage throws on an empty
-    /// sheet): effect frames, bush variants, tier icons and borders.
-    /// </summary>
-    static void Art()
-    {
-        foreach (var e in new[] { "gold fx", "get", "pang", "explosion", "nova", "hit", "jx_explosion", "jx_dust", "my_sword", "my_sword_project" })
-            Sheet("Sprites/Effects/ef_" + e, 4);
-        Sheet("Sprites/MapObjects/oj_sr_bush", 3);
-        Sheet("Sprites/UI/ui_icon_tier", 8);
-        Sheet("Sprites/UI/ui_border_tier", 8);
-    }
-
-    /// <summary>Registers sprites sheet/name_0..n-1 unless the sheet already has frames (data files).</summary>
-    static void Sheet(string path, int count)
-    {
-        if (Resources.LoadAll<Sprite>(path).Length > 0) return;
-        var name = path.Substring(path.LastIndexOf('/') + 1);
-        for (int i = 0; i < count; i++)
-            Resources.Register(path + "/" + name + "_" + i, new Sprite(name + "_" + i));
     }
 }

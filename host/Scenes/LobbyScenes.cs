@@ -11,9 +11,9 @@ public static class LobbyScenes
     public const int SaveVersion = 5;
     /// <summary>FileManager's save password (a serialized field of the scene in the game).</summary>
     public const string SavePassword = "moba-runner-save";
-    /// <summary>Player's ad cooldowns in minutes (serialized fields of the game's Player object).</summary>
     /// <summary>UpdateRecord's version: the lobby's update notice shows once per version.</summary>
     public const string UpdateVersion = "1.2";
+    /// <summary>Player's ad cooldowns in minutes (serialized fields of the game's Player object).</summary>
     public static int AdGemCooltime = 30, AdGoldCooltime = 10;
 
     public static void Register()

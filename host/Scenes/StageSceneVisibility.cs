@@ -5,7 +5,8 @@ using UnityEngine;
 /// The camera's part in Unity's OnBecameVisible / OnBecameInvisible: each frame, a platform set
 /// whose renderer's bounds enter the main camera's view gets OnBecameVisible (which makes the
 /// stage spawn the next set), and OnBecameInvisible when they leave it or it is switched off.
-/// (Only platform sets use these messages.) Remove once the engine stand-in sends them itself.
+/// (Only platform sets use these messages.) The engine stand-in does not send them: this
+/// component on the host's camera does.
 /// </summary>
 public class CameraVisibility : MonoBehaviour
 {

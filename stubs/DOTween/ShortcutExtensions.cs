@@ -6,24 +6,24 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenRunner.Make(target, () => target.position, v => target.position = Snap(v, snapping), endValue, duration, TweenRunner.Lerp);
+            return TweenRunner.Make(target, () => target.position, v => target.position = v, endValue, duration, TweenRunner.Lerp);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return Axis(target, () => target.position, p => target.position = p, 0, endValue, duration, snapping);
+            return Axis(target, () => target.position, p => target.position = p, 0, endValue, duration);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Axis(target, () => target.position, p => target.position = p, 1, endValue, duration, snapping);
+            return Axis(target, () => target.position, p => target.position = p, 1, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return Axis(target, () => target.localPosition, p => target.localPosition = p, 0, endValue, duration, snapping);
+            return Axis(target, () => target.localPosition, p => target.localPosition = p, 0, endValue, duration);
         }
 
         // Rotates along the shortest way to the end angles (DOTween's RotateMode.Fast).
@@ -41,7 +41,7 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return Axis(target, () => target.localScale, v => target.localScale = v, 1, endValue, duration, false);
+            return Axis(target, () => target.localScale, v => target.localScale = v, 1, endValue, duration);
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
@@ -78,12 +78,11 @@ namespace DG.Tweening
         }
 
         // Tweens one axis (0 x, 1 y) of a vector property, leaving the other axes as they are.
-        static Tweener Axis(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration, bool snapping)
+        static Tweener Axis(UnityEngine.Object target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration)
         {
             return TweenRunner.Make(target, () => axis == 0 ? get().x : get().y, v =>
             {
                 var p = get();
-                if (snapping) v = (float)Math.Round(v);
                 if (axis == 0) p.x = v; else p.y = v;
                 set(p);
             }, endValue, duration, Lerp);
@@ -100,11 +99,6 @@ namespace DG.Tweening
             if (d > 180f) d -= 360f;
             if (d < -180f) d += 360f;
             return d;
-        }
-
-        static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
         }
     }
 }

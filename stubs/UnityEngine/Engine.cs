@@ -16,10 +16,7 @@ namespace UnityEngine
         public static event Action<string> OnLog;
         /// <summary>Raised at the end of Reset (stand-ins with static state, e.g. tweens, clear themselves).</summary>
         public static event Action OnReset;
-        /// <summary>Raised after a scene builder has run.</summary>
-        public static event Action<string> OnSceneLoaded;
         public static bool quitRequested;
-        public static int exceptionCount;
         public static bool echoLog = true;
         public static string activeScene { get; private set; }
         public static string dataFolder
@@ -45,7 +42,7 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); Resources.ResetLoaded();
             SetDataFolder(folder);
             PlayerPrefs.Reset();
-            quitRequested = false; exceptionCount = 0; activeScene = null;
+            quitRequested = false; activeScene = null;
             SafeInvoke(OnReset);
         }
 
@@ -132,7 +129,6 @@ namespace UnityEngine
         internal static void LogException(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            exceptionCount++;
             var stack = (e.StackTrace ?? "").Split('\n').Select(s => s.TrimEnd()).Where(s => s.Length > 0 && !s.Contains(" System.Reflection.") && !s.Contains(" InvokeStub_")).Take(4);
             Log("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", stack));
         }
@@ -282,7 +278,7 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is Transform) { Log("Error: Destroying the Transform component is not permitted. Destroy the GameObject instead."); return; }
+                if (c is Transform) { Log("Error: Destroy of the Transform of '" + c.name + "' ignored; destroy its GameObject."); return; }
                 c.dying = true;
                 if (c is MonoBehaviour mb) mb.StopAllCoroutines();
                 if (c.live) { c.live = false; Call(c, Messages(c).OnDisable); }
@@ -343,10 +339,6 @@ namespace UnityEngine
             Time.levelT = 0;
             activeScene = name;
             try { scenes[name](); } catch (Exception e) { LogException(e); }
-            var handlers = OnSceneLoaded;
-            if (handlers != null)
-                foreach (Action<string> d in handlers.GetInvocationList())
-                    try { d(name); } catch (Exception e) { LogException(e); }
         }
 
         // ---- coroutines ----
@@ -414,7 +406,7 @@ namespace UnityEngine
         // ---- Invoke ----
         internal sealed class InvokeEntry
         {
-            public MonoBehaviour owner; public string method; public double until; public float repeat; public bool canceled;
+            public MonoBehaviour owner; public string method; public double until; public bool canceled;
         }
 
         static void RunInvokes()
@@ -422,9 +414,9 @@ namespace UnityEngine
             foreach (var inv in invokes.ToArray())
             {
                 if (inv.canceled || inv.owner.destroyed || Time.CurrentTime + 1e-5 < inv.until) continue;
-                if (inv.repeat > 0) inv.until += inv.repeat; else inv.canceled = true;
+                inv.canceled = true;
                 var m = FindMethod(inv.owner.GetType(), inv.method);
-                if (m == null) Log("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                if (m == null) Log("Error: Invoke: " + inv.owner.GetType().Name + " has no method " + inv.method + ".");
                 else Call(inv.owner, m);
             }
         }
@@ -482,7 +474,7 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldStays, bool placed, Vector3 pos, Quaternion rot)
         {
-            if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is null || original.destroyed) throw new ArgumentException("Instantiate: the original is null or destroyed.");
             var map = new Dictionary<object, object>(RefEq.Instance);
             if (original is GameObject || original is Component)
             {

@@ -54,7 +54,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!gameObject.activeInHierarchy || dying || destroyed)
             {
-                Engine.Log("Error: Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Engine.Log("Error: StartCoroutine on '" + name + "', which is inactive or destroyed.");
                 return null;
             }
             var co = new Coroutine { owner = this, root = routine };
@@ -86,11 +86,9 @@ namespace UnityEngine
             running.Remove(co);
         }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
-            Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, until = Time.CurrentTime + time, repeat = repeatRate });
+            Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, until = Time.CurrentTime + time });
         }
     }
 }

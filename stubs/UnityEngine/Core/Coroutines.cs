@@ -47,15 +47,13 @@ namespace UnityEngine
         public override bool keepWaiting => predicate();
     }
 
-    /// <summary>Scene loads (progress to 0.9 over a few frames, then the load once allowSceneActivation) and finished unloads.</summary>
+    /// <summary>Scene loads (progress to 0.9 over a few frames, then the load) and finished unloads.</summary>
     public class AsyncOperation : YieldInstruction
     {
         internal string scene;
         bool _done;
         public float progress { get; internal set; }
         public bool isDone => _done;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal AsyncOperation(string scene) { this.scene = scene; }
 
@@ -71,12 +69,10 @@ namespace UnityEngine
         {
             if (_done) return;
             if (progress < 0.9f) { progress = Math.Min(0.9f, progress + 0.3f); return; }
-            if (!allowSceneActivation) return;
             Engine.asyncOps.Remove(this);
             Engine.LoadSceneNow(scene);
             progress = 1;
             _done = true;
-            try { completed?.Invoke(this); } catch (Exception e) { Engine.LogException(e); }
         }
     }
 }

@@ -41,10 +41,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type.IsAbstract) { Engine.Log("Error: Cannot add component of type " + type.Name + " because it is abstract."); return null; }
+            if (type.IsAbstract) { Engine.Log("Error: AddComponent: " + type.Name + " is abstract."); return null; }
             if (typeof(Transform).IsAssignableFrom(type)) return type.IsInstanceOfType(tr) ? tr : tr.ReplaceWith(type);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (req.m_Type0 != null && !req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (req.type != null && !req.type.IsAbstract && GetComponent(req.type) == null) AddComponent(req.type);
             var c = Engine.NewComponent(this, type);
             Engine.Refresh(c);
             return c;

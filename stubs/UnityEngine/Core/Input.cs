@@ -16,16 +16,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
-        /// <summary>A value set by the host; Horizontal/Vertical otherwise follow the arrow and WASD keys.</summary>
-        public static float GetAxis(string axisName)
-        {
-            if (axes.TryGetValue(axisName, out var v) && v != 0) return v;
-            if (axisName == "Horizontal") return Dir(KeyCode.RightArrow, KeyCode.D) - Dir(KeyCode.LeftArrow, KeyCode.A);
-            if (axisName == "Vertical") return Dir(KeyCode.UpArrow, KeyCode.W) - Dir(KeyCode.DownArrow, KeyCode.S);
-            return 0;
-        }
-
-        static float Dir(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1 : 0;
+        /// <summary>The value the host set (0 if none).</summary>
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
 
         // ---- host side ----
         /// <summary>Press or release a key; a press and release between two frames still shows as one down frame.</summary>

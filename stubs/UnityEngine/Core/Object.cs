@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            if (go.transform.parent != null) { Engine.Log("Warning: DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+            if (go.transform.parent != null) { Engine.Log("Warning: DontDestroyOnLoad skipped: '" + go.name + "' has a parent."); return; }
             go.dontDestroyOnLoad = true;
         }
 

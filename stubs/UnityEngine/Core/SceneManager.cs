@@ -12,7 +12,7 @@ namespace UnityEngine.SceneManagement
             Engine.RequestScene(sceneName);
         }
 
-        /// <summary>Progress rises to 0.9 over three frames; the scene loads at the end of the next frame that allows activation.</summary>
+        /// <summary>Progress rises to 0.9 over three frames; the scene loads at the end of the next frame.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (!Engine.HasScene(sceneName)) { Unknown(sceneName); return null; }
@@ -22,6 +22,6 @@ namespace UnityEngine.SceneManagement
         }
 
         static void Unknown(string name) =>
-            Engine.Log("Error: Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+            Engine.Log("Error: LoadScene: no scene registered as '" + name + "'.");
     }
 }

@@ -11,11 +11,11 @@ namespace UnityEngine
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
         internal Vector3 lp;
-        internal Quaternion lr = new Quaternion(0, 0, 0, 1);
+        internal Quaternion lr = Quaternion.identity;
         internal Vector3 ls = new Vector3(1, 1, 1);
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = Norm(value); }
+        public Quaternion localRotation { get => lr; set => lr = value.normalized; }
         public Vector3 localScale { get => ls; set => ls = value; }
 
         public Vector3 position
@@ -26,13 +26,13 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get => parentT == null ? lr : Mul(parentT.rotation, lr);
-            set => lr = Norm(parentT == null ? value : Mul(Inv(parentT.rotation), value));
+            get => parentT == null ? lr : parentT.rotation * lr;
+            set => lr = (parentT == null ? value : Inv(parentT.rotation) * value).normalized;
         }
 
         public Vector3 lossyScale => parentT == null ? ls : Scale(parentT.lossyScale, ls);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 right { get => Rot(rotation, new Vector3(1, 0, 0)); set => rotation = FromTo(new Vector3(1, 0, 0), value); }
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 
         /// <summary>The parent (prefabs parked under the hidden asset root report none).</summary>
         public Transform parent
@@ -60,7 +60,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             for (var t = p; t != null; t = t.parentT)
-                if (t == this) { Engine.Log("Error: Cannot make a Transform a child of itself or of its children."); return; }
+                if (t == this) { Engine.Log("Error: SetParent ignored: '" + name + "' would be under itself."); return; }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             parentT?.children.Remove(this);
@@ -93,18 +93,18 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public void Rotate(Vector3 eulers) => lr = Norm(Mul(lr, Quaternion.Euler(eulers)));
+        public void Rotate(Vector3 eulers) => lr = (lr * Quaternion.Euler(eulers)).normalized;
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var v = lp + Rot(lr, Scale(ls, p));
+            var v = lp + lr * Scale(ls, p);
             return parentT == null ? v : parentT.TransformPoint(v);
         }
 
         public Vector3 InverseTransformPoint(Vector3 world)
         {
             var local = (parentT == null ? world : parentT.InverseTransformPoint(world)) - lp;
-            var v = Rot(Inv(lr), local);
+            var v = Inv(lr) * local;
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
 
@@ -133,40 +133,9 @@ namespace UnityEngine
             return n;
         }
 
-        // quaternion math on the x,y,z,w fields
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         static Quaternion Inv(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-        static Quaternion Norm(Quaternion q)
-        {
-            var m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return m < 1e-6f ? new Quaternion(0, 0, 0, 1) : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
-
-        static Quaternion Mul(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-            a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-        static Vector3 Rot(Quaternion q, Vector3 v)
-        {
-            var r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Inv(q));
-            return new Vector3(r.x, r.y, r.z);
-        }
-
-        static Quaternion FromTo(Vector3 a, Vector3 b)
-        {
-            float lb = (float)Math.Sqrt(b.x * b.x + b.y * b.y + b.z * b.z);
-            if (lb < 1e-6f) return new Quaternion(0, 0, 0, 1);
-            b = new Vector3(b.x / lb, b.y / lb, b.z / lb);
-            float dot = a.x * b.x + a.y * b.y + a.z * b.z;
-            if (dot < -0.999999f) // opposite: half turn around an axis perpendicular to a (z for the 2D axes)
-                return Math.Abs(a.z) < 0.9f ? new Quaternion(0, 0, 1, 0) : new Quaternion(1, 0, 0, 0);
-            var c = new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-            return Norm(new Quaternion(c.x, c.y, c.z, 1 + dot));
-        }
     }
 
     public class RectTransform : Transform

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider2D, BoxCollider2D, CircleCollider2D and Collision2D (Unity 2D physics):
+// Stand-in for UnityEngine.Collider2D, BoxCollider2D and CircleCollider2D (Unity 2D physics):
 // world-space boxes and circles; rotation only widens a box to its axis-aligned bounds.
 using System;
 
@@ -59,15 +59,6 @@ namespace UnityEngine
             var sc = WorldScale();
             return Shape.Circle(WorldCenter(sc), radius * Math.Max(Math.Abs(sc.x), Math.Abs(sc.y)));
         }
-    }
-
-    public class Collision2D
-    {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     // World-space shape: an axis-aligned box or a circle.

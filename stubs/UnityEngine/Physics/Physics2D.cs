@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Physics2D (Unity 2D physics): queries over live colliders, and the fixed-step
-// simulation (gravity, velocity, blocking by solid colliders, trigger/collision messages) the Engine runs.
+// simulation (gravity, velocity, blocking by solid colliders, trigger messages) the Engine runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +10,8 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesStartInColliders { get; set; } = true;
 
         const float Skin = 1e-3f;          // tolerance for resting contact in movement
-        const float ContactMargin = 0.01f; // solid colliders this close still touch
         const float MaxSubstep = 0.25f;
 
         // ---------------- live colliders ----------------
@@ -30,7 +27,7 @@ namespace UnityEngine
         static bool InMask(Collider2D c, int layerMask) => (layerMask & (1 << c.gameObject.layer)) != 0;
 
         static IEnumerable<Collider2D> Queryable(int layerMask) =>
-            LiveColliders().Where(c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger));
+            LiveColliders().Where(c => InMask(c, layerMask));
 
         // ---------------- casts ----------------
 
@@ -54,32 +51,17 @@ namespace UnityEngine
             {
                 var s = c.GetShape();
                 var sep = s.DistanceTo(origin);
-                if (sep <= radius)
-                {
-                    if (!queriesStartInColliders && radius == 0f) continue;
-                    var p = s.ClosestPoint(origin);
-                    var n = sep > 0f ? (origin - p).normalized : -dir;
-                    hits.Add(new KeyValuePair<float, RaycastHit2D>(sep, new RaycastHit2D { collider = c, point = p, normal = n, centroid = origin, distance = 0f, fraction = 0f }));
-                    continue;
-                }
-                if (!moving) continue;
-                if (SweepHit(s, origin, radius, dir, distance, out var t, out var normal))
-                {
-                    var centroid = origin + dir * t;
-                    hits.Add(new KeyValuePair<float, RaycastHit2D>(0f, new RaycastHit2D
-                    {
-                        collider = c, point = centroid - normal * radius, normal = normal, centroid = centroid,
-                        distance = t, fraction = t / distance,
-                    }));
-                }
+                if (sep <= radius) hits.Add(new KeyValuePair<float, RaycastHit2D>(sep, new RaycastHit2D { collider = c }));
+                else if (moving && SweepHit(s, origin, radius, dir, distance, out var t))
+                    hits.Add(new KeyValuePair<float, RaycastHit2D>(0f, new RaycastHit2D { collider = c, distance = t }));
             }
             return hits.OrderBy(h => h.Value.distance).ThenBy(h => h.Key).Select(h => h.Value).ToList();
         }
 
         // Entry distance of a circle moving from o along unit d against shape s (box widened by r).
-        static bool SweepHit(Shape s, Vector2 o, float r, Vector2 d, float maxDist, out float t, out Vector2 normal)
+        static bool SweepHit(Shape s, Vector2 o, float r, Vector2 d, float maxDist, out float t)
         {
-            t = 0f; normal = Vector2.zero;
+            t = 0f;
             if (s.circle)
             {
                 var R = s.radius + r;
@@ -90,14 +72,11 @@ namespace UnityEngine
                 var disc = b * b - c;
                 if (disc < 0f) return false;
                 t = Math.Max(0f, -b - (float)Math.Sqrt(disc));
-                if (t > maxDist) return false;
-                normal = (o + d * t - s.center).normalized;
-                return true;
+                return t <= maxDist;
             }
             var lo = s.center - s.half - new Vector2(r, r);
             var hi = s.center + s.half + new Vector2(r, r);
             float tmin = 0f, tmax = maxDist;
-            var n = Vector2.zero;
             for (int axis = 0; axis < 2; axis++)
             {
                 float oa = axis == 0 ? o.x : o.y, da = axis == 0 ? d.x : d.y, la = axis == 0 ? lo.x : lo.y, ha = axis == 0 ? hi.x : hi.y;
@@ -107,13 +86,12 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (la - oa) / da, t2 = (ha - oa) / da;
-                var sign = -1f;
-                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
-                if (t1 > tmin) { tmin = t1; n = axis == 0 ? new Vector2(sign, 0f) : new Vector2(0f, sign); }
+                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; }
+                if (t1 > tmin) tmin = t1;
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
-            t = tmin; normal = n;
+            t = tmin;
             return true;
         }
 
@@ -135,7 +113,7 @@ namespace UnityEngine
 
         // ---------------- simulation ----------------
 
-        static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>(); // pair -> is trigger contact
+        static HashSet<Pair> contacts = new HashSet<Pair>(); // touching pairs with a trigger among them
 
         static Physics2D()
         {
@@ -155,7 +133,7 @@ namespace UnityEngine
             UpdateContacts(cols, attached);
         }
 
-        static bool Live(Rigidbody2D rb) => rb != null && rb.simulated && rb.gameObject.activeInHierarchy;
+        static bool Live(Rigidbody2D rb) => rb != null && rb.gameObject.activeInHierarchy;
 
         static bool IsUnder(Transform t, Transform root)
         {
@@ -171,8 +149,7 @@ namespace UnityEngine
             var v = body.velocity;
             if (!body.isKinematic)
             {
-                v += gravity * (body.gravityScale * dt) + force * (dt / (body.mass > 0f ? body.mass : 1f));
-                if (body.drag > 0f) v *= 1f / (1f + dt * body.drag);
+                v += gravity * (body.gravityScale * dt) + force * dt;
             }
             var delta = v * dt;
             if (delta.sqrMagnitude == 0f) { body.velocity = v; return; }
@@ -249,7 +226,7 @@ namespace UnityEngine
             var shapes = new Dictionary<Collider2D, Shape>(RefEq<Collider2D>.Instance);
             foreach (var c in cols) shapes[c] = c.GetShape();
 
-            var current = new Dictionary<Pair, bool>();
+            var current = new HashSet<Pair>();
             var order = new List<Pair>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -262,57 +239,34 @@ namespace UnityEngine
                     var b = cols[j];
                     var rb = attached[b];
                     if (rb != null && j < i) continue; // both have bodies: handled once
-                    if (ReferenceEquals(ra, rb)) continue;
-                    var trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic)) continue;
+                    if (ReferenceEquals(ra, rb) || !(a.isTrigger || b.isTrigger)) continue;
                     var pair = new Pair(a, b);
-                    if (!Shape.Overlap(shapes[a], shapes[b], trigger ? 0f : ContactMargin)) continue;
-                    if (current.ContainsKey(pair)) continue;
-                    current[pair] = trigger;
-                    order.Add(pair);
+                    if (Shape.Overlap(shapes[a], shapes[b], 0f) && current.Add(pair)) order.Add(pair);
                 }
             }
 
             var previous = contacts;
             contacts = current;
 
-            foreach (var kv in previous)
-                if (!current.ContainsKey(kv.Key)) Notify(kv.Key, kv.Value, "Exit");
-            foreach (var pair in order)
-            {
-                bool wasTrigger;
-                var stay = previous.TryGetValue(pair, out wasTrigger) && wasTrigger == current[pair];
-                if (!stay && previous.ContainsKey(pair)) Notify(pair, wasTrigger, "Exit");
-                Notify(pair, current[pair], stay ? "Stay" : "Enter");
-            }
+            foreach (var pair in previous)
+                if (!current.Contains(pair)) Notify(pair, "Exit");
+            foreach (var pair in order) Notify(pair, previous.Contains(pair) ? "Stay" : "Enter");
         }
 
-        static void Notify(Pair pair, bool trigger, string phase)
+        static void Notify(Pair pair, string phase)
         {
-            Send(pair.a, pair.b, trigger, phase);
-            Send(pair.b, pair.a, trigger, phase);
+            Send(pair.a, pair.b, phase);
+            Send(pair.b, pair.a, phase);
         }
 
-        static void Send(Collider2D self, Collider2D other, bool trigger, string phase)
+        static void Send(Collider2D self, Collider2D other, string phase)
         {
             if (self == null || !self.gameObject.activeInHierarchy) return;
-            object arg;
-            if (trigger) arg = other;
-            else
-            {
-                var rbSelf = self.attachedRigidbody;
-                var rbOther = other != null ? other.attachedRigidbody : null;
-                arg = new Collision2D
-                {
-                    collider = other, otherCollider = self, rigidbody = rbOther, otherRigidbody = rbSelf,
-                    relativeVelocity = (rbOther != null ? rbOther.velocity : Vector2.zero) - (rbSelf != null ? rbSelf.velocity : Vector2.zero),
-                };
-            }
-            var method = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
-            Engine.SendMessage(self, method, arg);
+            var method = "OnTrigger" + phase + "2D";
+            Engine.SendMessage(self, method, other);
             var body = self.attachedRigidbody;
             if (body != null && !ReferenceEquals(body.gameObject, self.gameObject) && body.gameObject.activeInHierarchy)
-                Engine.SendMessage(body, method, arg);
+                Engine.SendMessage(body, method, other);
         }
 
         // Unordered pair of colliders compared by reference.

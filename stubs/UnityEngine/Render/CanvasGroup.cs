@@ -3,9 +3,9 @@ namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        float m_Alpha = 1f;
+        float a = 1f;
 
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+        public float alpha { get => a; set => a = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
     }
 }

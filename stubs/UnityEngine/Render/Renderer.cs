@@ -4,17 +4,10 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material m_Material;
-
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-
-        public Material material
-        {
-            get { return m_Material ?? (m_Material = new Material { name = "Sprites-Default" }); }
-            set { m_Material = value; }
-        }
+        public Material material { get; set; } = new Material();
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }

@@ -6,9 +6,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        Color m_Color = Color.white;
-
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
     }
 
@@ -16,16 +14,16 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float m_FillAmount = 1f;
+        float fill = 1f;
 
         public Sprite sprite { get; set; }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class Text : MaskableGraphic
     {
-        string m_Text = "";
+        string shown = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public string text { get => shown; set => shown = value ?? ""; }
     }
 }

@@ -15,24 +15,21 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
-        bool m_IsOn = true;
-        ToggleEvent m_OnValueChanged = new ToggleEvent();
+        bool on = true;
 
-        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
         public bool isOn
         {
-            get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            get => on;
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
         }
     }
 
@@ -40,22 +37,24 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
 
-        float m_Value, m_Min, m_Max = 1f;
-        SliderEvent m_OnValueChanged = new SliderEvent();
+        float current, min, max = 1f;
 
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value, true); } }
-        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value, true); } }
+        // Changing a bound clamps the value again.
+        public float minValue { get => min; set { min = value; this.value = current; } }
+        public float maxValue { get => max; set { max = value; this.value = current; } }
 
-        public virtual float value { get { return m_Value; } set { Set(value, true); } }
-
-        void Set(float input, bool notify)
+        public float value
         {
-            var v = Mathf.Clamp(input, m_Min, m_Max);
-            if (m_Value == v) return;
-            m_Value = v;
-            if (notify) onValueChanged.Invoke(v);
+            get => current;
+            set
+            {
+                var v = Mathf.Clamp(value, min, max);
+                if (current == v) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
         }
     }
 
@@ -63,31 +62,29 @@ namespace UnityEngine.UI
     {
         public class OptionData
         {
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
 
-            public string text { get; set; }
+            public string text { get; }
         }
 
         public class DropdownEvent : UnityEvent<int> { }
 
-        int m_Value;
-        List<OptionData> m_Options = new List<OptionData>();
-        DropdownEvent m_OnValueChanged = new DropdownEvent();
+        int current;
 
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
+        public List<OptionData> options { get; } = new List<OptionData>();
 
-        public int value { get { return m_Value; } set { Set(value, true); } }
-
-        void Set(int input, bool notify)
+        public int value
         {
-            if (input == m_Value || m_Options.Count == 0) return;
-            m_Value = Mathf.Clamp(input, 0, m_Options.Count - 1);
-            if (notify) onValueChanged.Invoke(m_Value);
+            get => current;
+            set
+            {
+                if (value == current || options.Count == 0) return;
+                current = Mathf.Clamp(value, 0, options.Count - 1);
+                onValueChanged.Invoke(current);
+            }
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void RefreshShownValue() { if (m_Options.Count > 0) m_Value = Mathf.Clamp(m_Value, 0, m_Options.Count - 1); }
+        public void AddOptions(List<OptionData> more) => options.AddRange(more);
     }
 }
