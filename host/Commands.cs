@@ -24,6 +24,7 @@ tap <name>[#n]              tap the button/toggle named <name> or path end a/b, 
                             (last in hierarchy order); #n = the n-th match from the start
 set <name> <value>          set a slider value, toggle on|off or dropdown index
 press|hold|release <key>    a KeyCode (Space, Escape, ...) or a pad button: left right jump a b u posion
+                            (a hidden pad button is refused, as is a tap under a covering panel)
 back                        the Android back button (Escape for one frame)
 mouse <x> <y>               move the mouse;  click [<x> <y>]: button 0 for one frame;  wheel <delta>
 button <object> <Method>    an inspector [Button] method of a component on <object>
@@ -31,7 +32,8 @@ button <object> <Method>    an inspector [Button] method of a component on <obje
 call <object> <Method> [args]  a method of a component on <object> (args: numbers, words, enum names,
                             object names for components, ""100 gem"" for types with Parse)
 wait <seconds>              run game time;  step [n]: n frames
-ad ready|notready|finish|skip|fail   the ad service;  permission grant|deny
+ad ready|notready|finish|skip|fail   the ad service
+permission grant|deny       the user's answer to the next Android permission prompt (default grant)
 scene <name>                load a scene by name (e.g. LevelDrawer, the designer's scene)
 restart [<folder>]          start the game again on the same data folder (the profile stays) or another
 quit";
@@ -40,17 +42,26 @@ quit";
     readonly List<string> logs = new List<string>();
     List<ScreenView.Entry> screen;
     string scene;
+    bool loaded;
     public bool quit { get; private set; }
 
     public Commands(TextWriter output)
     {
         this.output = output;
         Engine.OnLog += OnLog;
+        Engine.OnSceneLoaded += OnSceneLoaded;
         screen = ScreenView.Snapshot();
         scene = Engine.activeScene;
     }
 
-    public void Dispose() => Engine.OnLog -= OnLog;
+    public void Dispose()
+    {
+        Engine.OnLog -= OnLog;
+        Engine.OnSceneLoaded -= OnSceneLoaded;
+    }
+
+    // A scene loaded again under the same name (the title reloading itself) counts as a change.
+    void OnSceneLoaded(string name) => loaded = true;
 
     void OnLog(string line)
     {
@@ -81,14 +92,15 @@ quit";
     {
         // A scene loads at the end of a frame and its Start methods run in the next one: that frame
         // runs too, so the new scene is shown set up.
-        if (Engine.activeScene != scene) Engine.Step();
+        if (Engine.activeScene != scene || loaded) Engine.Step();
         List<string> lines;
         lock (logs) { lines = logs.ToList(); logs.Clear(); }
         // Repeats (e.g. an exception thrown every frame) print once with their count.
         foreach (var g in lines.GroupBy(l => l))
             output.WriteLine("  | " + g.Key.Replace("\n", "\n  | ") + (g.Count() > 1 ? $"  (x{g.Count()})" : ""));
         var nowScene = Engine.activeScene;
-        bool changed = nowScene != scene;
+        bool changed = nowScene != scene || loaded;
+        loaded = false;
         if (changed) output.WriteLine("scene: " + nowScene);
         scene = nowScene;
         if (Engine.quitRequested && !quit)
@@ -144,8 +156,8 @@ quit";
                 return false;
             case "ad": Ad(Need(a, 1, "ad ready|notready|finish|skip|fail")[0]); Engine.Step(); Engine.Step(); return false;
             case "permission":
-                PermissionGranterUnity.granted = Need(a, 1, "permission grant|deny")[0].StartsWith("grant", StringComparison.OrdinalIgnoreCase);
-                output.WriteLine("permission answer: " + (PermissionGranterUnity.granted ? "granted" : "denied"));
+                PermissionGranterUnity.answer = Need(a, 1, "permission grant|deny")[0].StartsWith("grant", StringComparison.OrdinalIgnoreCase);
+                output.WriteLine("next permission answer: " + (PermissionGranterUnity.answer ? "grant" : "deny"));
                 return false;
             default: output.WriteLine("unknown command (`help`)"); return false;
         }
@@ -224,7 +236,7 @@ quit";
         var button = go.GetComponent<Button>();
         var toggle = go.GetComponent<Toggle>();
         bool ok = button != null ? button.interactable && button.enabled : toggle.interactable && toggle.enabled;
-        return ok && ScreenView.GroupInteractable(go);
+        return ok && ScreenView.GroupInteractable(go) && ScreenView.CoveredBy(go) == null;
     }
 
     void Tap(string spec)
@@ -237,7 +249,8 @@ quit";
         var toggle = go.GetComponent<Toggle>();
         if (!CanClick(go))
         {
-            output.WriteLine("not interactable");
+            var cover = ScreenView.CoveredBy(go);
+            output.WriteLine(cover == null ? "not interactable" : "not interactable: under " + ScreenView.PathOf(cover));
             return;
         }
         if (button != null) button.onClick.Invoke();
@@ -274,11 +287,22 @@ quit";
         if (up) { Input.SetKey(key, false); Engine.Step(); }
     }
 
+    // The pad's button objects (the arrows and B have none): a hidden one takes no press or release.
+    static readonly Dictionary<string, string> padObjects = new Dictionary<string, string>
+        { { "a", "Attack Button" }, { "u", "Ultimate Button" }, { "jump", "Jump" }, { "posion", "Posion Button" }, { "potion", "Posion Button" } };
+
     /// <summary>The on-screen pad of the stage: GamePad's public press/release methods.</summary>
     void Pad(string name, bool down, bool up)
     {
         var pad = UnityEngine.Object.FindObjectOfType<GamePad>();
         if (pad == null) throw new InvalidOperationException("no GamePad in this scene");
+        var hidden = padObjects.TryGetValue(name, out var objectName)
+            ? pad.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.name == objectName && !b.gameObject.activeInHierarchy) : null;
+        if (hidden != null)
+        {
+            output.WriteLine("not interactable: " + ScreenView.PathOf(hidden.gameObject) + " is hidden");
+            return;
+        }
         Action press = null, release = null;
         switch (name)
         {

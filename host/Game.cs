@@ -11,6 +11,8 @@ public static class Game
     public static void Boot(string dataFolder)
     {
         ClearStaticEvents();
+        // A new process starts outside the designer's scene (LevelDrawer sets the flag, nothing clears it).
+        typeof(LevelDrawer).GetProperty(nameof(LevelDrawer.isPlaying)).SetValue(null, false);
         Engine.Reset(dataFolder);
         Prefabs.RegisterAll();
         LobbyScenes.Register();

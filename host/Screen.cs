@@ -146,6 +146,25 @@ public static class ScreenView
         return true;
     }
 
+    /// <summary>
+    /// The active covering panel drawn over the object (a later sibling of it or of a parent), or
+    /// null: in the engine such a panel takes the tap.
+    /// </summary>
+    public static GameObject CoveredBy(GameObject go)
+    {
+        for (var t = go.transform; t.parent != null; t = t.parent)
+        {
+            bool later = false;
+            for (int i = 0; i < t.parent.childCount; i++)
+            {
+                var c = t.parent.GetChild(i);
+                if (later && c.gameObject.activeInHierarchy && c.GetComponent<CoveringPanel>() != null) return c.gameObject;
+                later |= c == t;
+            }
+        }
+        return null;
+    }
+
     public static string Render(List<Entry> entries)
     {
         var sb = new StringBuilder();
@@ -175,3 +194,6 @@ public static class ScreenView
         return lines;
     }
 }
+
+/// <summary>Set by a scene builder on a panel the game's layout draws over its earlier siblings.</summary>
+public class CoveringPanel : MonoBehaviour { }

@@ -92,24 +92,6 @@ public class CombatTests
     }
 
     [Fact]
-    public void UltimateFiresWhenChargedWithSlowMotion()
-    {
-        using (var s = Stage())
-        {
-            var m = Spawn("meleeminion", 7);
-            var u = s.Do("press u");
-            Assert.Contains("[sound] ultimate", u);
-            Assert.Equal(0.1f, Time.timeScale, 3);
-            Assert.Equal(0f, Champ.skill_U.guage.value, 2);
-            Assert.DoesNotContain("[sound] ultimate", s.Do("press u"));
-            s.Do("wait 3");
-            Assert.Equal(1f, Time.timeScale);
-            Assert.True(m.isDead);                                   // 10 × 10 in the blast
-            Assert.Equal(100, Run.score);
-        }
-    }
-
-    [Fact]
     public void MonstersChaseAndHurtTheChampion()
     {
         using (var s = Stage())
@@ -120,21 +102,6 @@ public class CombatTests
             Assert.Equal(192, Champ.hp);                             // one 8-damage blow so far
             Assert.Contains("Damage \"8\"", hit);
             Assert.Contains("HP Fill <ui_hp_fill> 96%", hit);
-        }
-    }
-
-    [Fact]
-    public void ChampionDiesWhenHpReachesZero()
-    {
-        using (var s = Stage())
-        {
-            Hit(Champ, Champ.hp - 8);
-            Spawn("meleeminion", 1);
-            var died = s.Do("wait 2");
-            Assert.True(Champ.isDead);
-            Assert.Equal(0, Champ.hp);
-            Assert.Contains("[analytics] DEAD] jinx_Bronze", died);
-            Assert.Contains("Revive Title \"Revive? (0/2)\"", died);
         }
     }
 

@@ -1,17 +1,11 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// The designer's tools (issue 9): LevelDrawer in its scene and the inspector [Button] methods.
-/// LevelDrawer.isPlaying stays set after its scene (it changes Monster.Generate): put back after each test.
-/// </summary>
-public class DesignerToolTests : IDisposable
+/// <summary>The designer's tools (issue 9): LevelDrawer in its scene and the inspector [Button] methods.</summary>
+public class DesignerToolTests
 {
-    public void Dispose() => typeof(LevelDrawer).GetProperty(nameof(LevelDrawer.isPlaying)).SetValue(null, false);
-
     [Fact]
     public void LevelDrawerPlacesSnappedPiecesUndoesAndChecksTheSets()
     {

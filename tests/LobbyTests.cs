@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +27,27 @@ public class LobbyTests
         json["save data"]["currentProgress"] = new JSONObject(progress);
         json["quest id"] = new JSONObject(id);
         FileManager.SaveData("QUEST", json);
+    }
+
+    [Fact]
+    public void AFirstRunAsksForThePhonePermissionOnce()
+    {
+        using (var s = new Session())
+        {
+            Assert.Contains("message/messageText \"Allow access to phone state", Screen());
+            var granted = s.Do("tap btn_close");
+            Assert.Contains("[analytics] READ_PERMISSION", granted);
+            Assert.Contains("scene: TitleScene", granted);
+            Assert.DoesNotContain("messageText", Screen());
+            Assert.DoesNotContain("messageText", s.Do("restart"));
+        }
+        using (var s = new Session())
+        {
+            var denied = s.Do("permission deny", "tap btn_close");
+            Assert.Contains("READ_PHONE_STATE denied", denied);
+            Assert.DoesNotContain("[analytics] READ_PERMISSION", denied);
+            Assert.DoesNotContain("messageText", s.Do("restart"));
+        }
     }
 
     [Fact]
@@ -71,6 +91,8 @@ public class LobbyTests
             Assert.Contains("purchasePanel/championName \"Master Yi\"", yi);
             Assert.Contains("conditions/jinx(Silver)/check/label \"cleared\"", yi);
             Assert.Contains("skinCard(Clone)[2]/skinImage <ch_full_masteryi_project>", yi);
+            // The purchase panel is drawn over his upgrades, skins and start button.
+            Assert.Contains("not interactable: under Lobby/champion/purchasePanel", s.Do("tap startButton"));
             var jinx = s.Do("tap card_jinx");
             Assert.Contains("scoreText \"Score 1234\"", jinx);
             Assert.Contains("tierStart/tierText \"Silver\"", jinx);
@@ -166,8 +188,7 @@ public class LobbyTests
             s.Do("tap btn_left");
             Assert.Equal(1, PlayerPrefs.GetInt("skin_jinx"));
             Assert.Contains("scene: StageScene", s.Do("tap tierStart/startButton", "wait 3"));
-            var skin = typeof(Champion).GetField("selectedSkinId", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.Equal("firecracker", skin.GetValue(Champion.instance));
+            Assert.NotNull(GameObject.Find("Skin firecracker"));         // the skin the champion shows
         }
     }
 

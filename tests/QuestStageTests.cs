@@ -51,6 +51,7 @@ public class QuestStageTests
             Assert.Contains("Tutorial Speech \"Move with the arrows, jump with the jump button\"", start);
             Assert.DoesNotContain("Attack Button", start);
             Assert.DoesNotContain("Ultimate Button", start);
+            Assert.Contains("not interactable: HUD/GamePad/Attack Button is hidden", s.Do("press a"));
             var stage = Object.FindObjectOfType<TutorialStage>();
             Monster mage = Build.Get<Monster>(stage, "mage"), melee = Build.Get<Monster>(stage, "melee"), siege = Build.Get<Monster>(stage, "siege");
             Assert.False(mage.gameObject.activeSelf || melee.gameObject.activeSelf || siege.gameObject.activeSelf);
@@ -105,6 +106,7 @@ public class QuestStageTests
 
             Assert.Contains("scene: Stage_event_my_1", StartQuestStage(s));
             var monsters = Build.Get<Monster[]>(Object.FindObjectOfType<Stage_event_my_1>(), "monsters");
+            var tutorial = Quest.Generate(102);                      // another quest stage's quest
             int killed = 0;
             foreach (var m in monsters) m.OnDead += () => killed++;
             s.Do("hold right", "press u");
@@ -113,6 +115,7 @@ public class QuestStageTests
             Assert.DoesNotContain("GAME_OVER", run);
             Assert.Contains("scene: StoreScene", run);
             Assert.Equal(1, QuestManager.instance.mainQuest.currentProgress);
+            Assert.Equal(0, tutorial.currentProgress);
             Assert.Equal(1, SavedProgress);
         }
     }
@@ -162,26 +165,6 @@ public class QuestStageTests
             var plain = SpeechTable.GetSpeechScript("nothing").speechs.Single();
             Assert.Equal("", plain.id);
             Assert.Equal("script_nothing", plain.text);
-        }
-    }
-
-    [Fact]
-    public void SceneQuestCountsOnlyItsOwnQuestStage()
-    {
-        using (new Session())
-        {
-            var check = typeof(SceneQuest).GetMethod("CheckFlag", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            var holder = new GameObject("stages");
-            holder.SetActive(false);                        // no Awake: only the stage ids matter
-            var eventStage = holder.AddComponent<Stage_event_my_1>();
-            Build.Set(eventStage, "m_stageId", "event_my_1");
-            var quest = new SceneQuest("tutorial");
-            check.Invoke(quest, new object[] { holder.AddComponent<TierStage>() });
-            check.Invoke(quest, new object[] { eventStage });
-            Assert.Equal(0, quest.currentProgress);
-            Build.Set(eventStage, "m_stageId", "tutorial");
-            check.Invoke(quest, new object[] { eventStage });
-            Assert.True(quest.CanClear());
         }
     }
 }

@@ -19,9 +19,11 @@ public sealed class Session : IDisposable
         this.folder = folder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(this.folder);
         Engine.echoLog = false;
-        // The ad service's host settings are static: each session starts with a ready ad.
+        // The ad service's and the permission's host settings are static: each session starts with a
+        // ready ad and a user who grants.
         UnityEngine.Advertisements.Advertisement.ready = true;
         UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
+        PartaGames.Android.PermissionGranterUnity.answer = true;
         Game.Boot(this.folder);
         commands = new Commands(output);
     }

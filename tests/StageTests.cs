@@ -15,12 +15,7 @@ public static class Play
     public static StageManager.GlobalData Run => StageManager.globalData;
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    /// <summary>The lobby; LevelDrawer's play flag (a static another test may leave set) is cleared.</summary>
-    public static Session Lobby(string folder = null)
-    {
-        typeof(LevelDrawer).GetProperty("isPlaying").GetSetMethod(true).Invoke(null, new object[] { false });
-        return LobbyTests.Lobby(folder);
-    }
+    public static Session Lobby(string folder = null) => LobbyTests.Lobby(folder);
 
     /// <summary>
     /// A tier run from the lobby's start button after setup. The map's random middles follow the
@@ -148,10 +143,14 @@ public class StageTests
             s.Do("wait 2");
             Assert.True(Champ.isGrounded);
             Assert.Contains("[sound] shoot", s.Do("tap Attack Button"));
+            var m = Spawn("meleeminion", 7);
             Assert.Contains("[sound] ultimate", s.Do("tap Ultimate Button"));
             Assert.Equal(0.1f, Time.timeScale, 3);
+            Assert.Equal(0f, Champ.skill_U.guage.value, 2);
+            Assert.DoesNotContain("[sound] ultimate", s.Do("tap Ultimate Button"));   // not charged again
             s.Do("wait 3");
             Assert.Equal(1f, Time.timeScale);
+            Assert.True(m.isDead);                                   // 10 × 10 in the blast
 
             OpenShop(s);
             s.Do("tap Buy elixir", "tap Purchase Accept", "tap Store Close");
@@ -295,8 +294,10 @@ public class StageTests
             var dragon = Find<Dragon>();
             WalkTo(s, dragon.transform.position.x - 6);
             Strike(dragon, dragon.hp - 5);
+            var tutorial = Quest.Generate(102);                      // a quest stage's quest
             var clear = s.Do("press a", "wait 0.5");
             Assert.True(dragon.isDead);
+            Assert.Equal(0, tutorial.currentProgress);
             Assert.Contains("[analytics] STAGE_CLEAR] jinx_Bronze", clear);
             Assert.Contains("Quest Condition \"Quest complete!\"", clear);
             var score = Run.score;
@@ -348,6 +349,7 @@ public class StageTests
         {
             Hit(Champ, Champ.hp);
             var dialog = s.Do("step");
+            Assert.Contains("[analytics] DEAD] jinx_Bronze", dialog);
             Assert.Contains("Revive Title \"Revive? (0/2)\"", dialog);
             Assert.Contains("Revive Price \"50\"", dialog);
             Assert.Contains("Revive Coin [button]", dialog);

@@ -183,6 +183,7 @@ public static class StoreSceneBuilder
 
             // Purchase panel over the champion panel for a champion not owned yet.
             var purchase = Make<UI_PurchasePanel>(lobby, "purchasePanel", panel);
+            purchase.gameObject.AddComponent<CoveringPanel>();
             late.Add(() => { Set(purchase, "floatingMessage", message); Set(purchase, "purchaseDialog", purchaseDialog); });
             Make<Text>(purchase, "championName", purchase.gameObject);
             Make<Image>(purchase, "championImage", purchase.gameObject);
