@@ -16,6 +16,8 @@ namespace UnityEngine
         public static event Action<string> OnLog;
         /// <summary>Raised at the end of Reset (stand-ins with static state, e.g. tweens, clear themselves).</summary>
         public static event Action OnReset;
+        /// <summary>Raised after a scene builder has run (the host notes a scene loaded again under its name).</summary>
+        public static event Action<string> OnSceneLoaded;
         public static bool quitRequested;
         public static bool echoLog = true;
         public static string activeScene { get; private set; }
@@ -339,6 +341,7 @@ namespace UnityEngine
             Time.levelT = 0;
             activeScene = name;
             try { scenes[name](); } catch (Exception e) { LogException(e); }
+            OnSceneLoaded?.Invoke(name);
         }
 
         // ---- coroutines ----
