@@ -12,7 +12,7 @@ using PartaGames.Android;
 
 /// <summary>
 /// The host's typed commands, one a line. After each, prints the log lines raised since the last
-/// command (scene loads, sounds, analytics, toasts, debug logs, exceptions) and what changed on
+/// command (scene loads, sounds, analytics, debug logs, exceptions) and what changed on
 /// screen. Usable without a console: tests give it any TextWriter.
 /// </summary>
 public class Commands : IDisposable
