@@ -36,8 +36,6 @@ public class QuestStageTests
         return said;
     }
 
-    static float Damage(Skill skill) => Build.Get<float>(skill, "damage");
-    static bool Locked => Build.Get<bool>(Champion.instance, "isLocked");
     static int SavedProgress => (int)FileManager.LoadData("QUEST")["save data"]["currentProgress"].i;
 
     [Fact]
@@ -53,31 +51,30 @@ public class QuestStageTests
             Assert.DoesNotContain("Attack Button", start);
             Assert.DoesNotContain("Ultimate Button", start);
             Assert.Contains("not interactable: HUD/GamePad/Attack Button is hidden", s.Do("press a"));
-            var stage = Object.FindObjectOfType<TutorialStage>();
-            Monster mage = Build.Get<Monster>(stage, "mage"), melee = Build.Get<Monster>(stage, "melee"), siege = Build.Get<Monster>(stage, "siege");
+            var placed = Object.FindObjectOfType<TutorialStage>().GetComponentsInChildren<Monster>(true);
+            Monster mage = placed.Single(m => m.name == "MageMinion"), melee = placed.Single(m => m.name == "MeleeMinion"), siege = placed.Single(m => m.name == "SiegeMinion");
             Assert.False(mage.gameObject.activeSelf || melee.gameObject.activeSelf || siege.gameObject.activeSelf);
             Talk(s, 3);
 
-            // attack: the mage, basic attack damage 1, the champion held during the speech.
+            // attack: the mage, the champion held during the speech.
             Assert.Contains("\"A mage minion! Tap the attack button to fire.\"", s.Do("hold right", "wait 3", "release right"));
             Assert.True(mage.gameObject.activeSelf);
-            Assert.Equal(1f, Damage(Champion.instance.skillA));
-            Assert.True(Locked);
+            var x = Champion.instance.transform.position.x;
+            s.Do("hold right", "wait 0.5", "release right");
+            Assert.Equal(x, Champion.instance.transform.position.x);
             Assert.Contains("+ HUD/GamePad/Attack Button [button]", Talk(s, 2));
-            Assert.False(Locked);
 
-            // skill: the mage's death brings the melee, charged skill damage 500, no new button.
+            // skill: the mage's death brings the melee, which one charged skill kills; no new button.
             var skill = Until(s, "Speech Text", 10, "press a", "wait 0.5");
             Assert.Contains("Tutorial Speech \"Hold attack, then release to use your charged skill\"", skill);
             Assert.True(melee.gameObject.activeSelf);
-            Assert.Equal(500f, Damage(Champion.instance.skill_B));
             Assert.DoesNotContain("Button", Talk(s, 2));
 
-            // ultimate: the melee's death brings the siege, ultimate damage 49980.
+            // ultimate: the melee's death brings the siege, which one ultimate kills.
             var ultimate = s.Do("hold a", "wait 1", "release a", "wait 2");
             Assert.Contains("\"When the ultimate gauge is full, press the ultimate button!\"", ultimate);
+            Assert.True(melee.isDead);
             Assert.True(siege.gameObject.activeSelf);
-            Assert.Equal(49980f, Damage(Champion.instance.skill_U));
             Assert.Contains("+ HUD/GamePad/Ultimate Button [button]", Talk(s, 2));
 
             // The siege's death clears the stage: quest progress saved, back to the lobby.
@@ -106,7 +103,7 @@ public class QuestStageTests
             Assert.Equal(0, QuestManager.instance.mainQuest.currentProgress);
 
             Assert.Contains("scene: Stage_event_my_1", StartQuestStage(s));
-            var monsters = Build.Get<Monster[]>(Object.FindObjectOfType<Stage_event_my_1>(), "monsters");
+            var monsters = Object.FindObjectOfType<Stage_event_my_1>().GetComponentsInChildren<Monster>(true);
             var tutorial = Quest.Generate(102);                      // another quest stage's quest
             int killed = 0;
             foreach (var m in monsters) m.OnDead += () => killed++;
@@ -142,14 +139,16 @@ public class QuestStageTests
             var trigger = GameObject.Find("Arrive attack");
             Assert.Contains("\"A mage minion! Tap the attack button to fire.\"", s.Do("hold right", "wait 3", "release right"));
             Assert.False(trigger.activeSelf);
-            Assert.True(Locked && Champion.instance.isInvinsible);
+            Assert.True(Champion.instance.isInvinsible);
             // Skip (the dialog's skip action) still runs the speech's end: the button, the release.
             var skipped = s.Do("call SpeechDialog Skip");
             Assert.Contains("- HUD/SpeechDialog/Speech Panel/Speech Text", skipped);
             Assert.Contains("+ HUD/GamePad/Attack Button [button]", skipped);
-            Assert.False(Locked || Champion.instance.isInvinsible);
-            var back = s.Do("hold left", "wait 1.5", "release left", "hold right", "wait 1.5", "release right");
-            Assert.DoesNotContain("Speech Text", back);
+            Assert.False(Champion.instance.isInvinsible);
+            var x = Champion.instance.transform.position.x;
+            var back = s.Do("hold left", "wait 1.5", "release left");
+            Assert.True(Champion.instance.transform.position.x < x);             // released
+            Assert.DoesNotContain("Speech Text", back + s.Do("hold right", "wait 1.5", "release right"));
         }
     }
 
