@@ -167,7 +167,8 @@ public abstract class Champion : Character {
         if(posionItem == null) {
             return;
         }
-        // A potion with a duration adds a buff, an immediate one acts once; either way the potion is used up.
+        // A potion with a duration adds a buff, an immediate one acts once; either way the potion is
+        // used up.
         if(posionItem.hasDuring) {
             AddBuff(posionItem.GetBuff());
         } else {
