@@ -58,6 +58,8 @@ namespace UnityEngine
             if (!hdr) { c.r = Mathf.Clamp01(c.r); c.g = Mathf.Clamp01(c.g); c.b = Mathf.Clamp01(c.b); }
             return c;
         }
+
+        public override string ToString() => FormattableString.Invariant($"({r}, {g}, {b}, {a})");
     }
 
     public static class ColorUtility

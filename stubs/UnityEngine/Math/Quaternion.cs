@@ -126,5 +126,7 @@ namespace UnityEngine
             s = Math.Sqrt(1.0 + m22 - m00 - m11) * 2;
             return new Quaternion((float)((m02 + m20) / s), (float)((m12 + m21) / s), (float)(0.25 * s), (float)((m10 - m01) / s));
         }
+
+        public override string ToString() => FormattableString.Invariant($"({x}, {y}, {z}, {w})");
     }
 }
