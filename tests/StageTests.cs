@@ -15,15 +15,13 @@ public static class Play
     public static StageManager.GlobalData Run => StageManager.globalData;
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    public static Session Lobby(string folder = null) => LobbyTests.Lobby(folder);
-
     /// <summary>
     /// A tier run from the lobby's start button after setup. The map's random middles follow the
     /// seed; 2 gives start, Set 2 (the shop), Set 1, jungle, Set 3, boss.
     /// </summary>
     public static Session Stage(Action<Session> setup = null, int seed = 2, string folder = null)
     {
-        var s = Lobby(folder);
+        var s = LobbyTests.Lobby(folder);
         setup?.Invoke(s);
         Random.InitState(seed);
         Assert.Contains("scene: StageScene", s.Do("tap tierStart/startButton", "wait 3"));
@@ -33,7 +31,7 @@ public static class Play
     /// <summary>A Jinx run at any tier through StageManager.StartStage, the call the start button makes.</summary>
     public static Session StageAt(Tier tier, int seed = 2)
     {
-        var s = Lobby();
+        var s = LobbyTests.Lobby();
         Random.InitState(seed);
         StageManager.StartStage(tier, "jinx", "normal");
         Assert.Contains("scene: StageScene", s.Do("wait 3"));
@@ -109,7 +107,7 @@ public class StageTests
     [Fact]
     public void StartFromTheLobbyBuildsTheMapTheChampionAndTheHud()
     {
-        using (var s = Lobby())
+        using (var s = LobbyTests.Lobby())
         {
             Upgrade("damage", 1);
             Card.AcquireGold(300);
@@ -278,7 +276,7 @@ public class StageTests
     public void BossClearLoadsTheNextTierCarryingBuffsRevivalsGoldAndScore()
     {
         string folder;
-        using (var s = Lobby()) { folder = s.folder; LobbyTests.SaveQuest(104, 0); }   // clear a Bronze stage
+        using (var s = LobbyTests.Lobby()) { folder = s.folder; LobbyTests.SaveQuest(104, 0); }   // clear a Bronze stage
         using (var s = Stage(_ => Card.AcquireGold(100), folder: folder))
         {
             OpenShop(s);
@@ -491,7 +489,7 @@ public class StageTests
     public void HitAndTimeLimitTrackersCountAndFail()
     {
         string folder;
-        using (var s = Lobby()) { folder = s.folder; LobbyTests.SaveQuest(106, 0); }
+        using (var s = LobbyTests.Lobby()) { folder = s.folder; LobbyTests.SaveQuest(106, 0); }
         using (var s = Stage(folder: folder))
         {
             Assert.Contains("Quest Check \"Hits 0/10\"", LobbyTests.Screen());
