@@ -20,7 +20,9 @@ public class Bullet_Explosion : MonoBehaviour
 	List<string> effectNames => EffectTable.GetEffectNames();
 	void Start() {
         bullet = GetComponentInParent<Bullet>();
-		bullet.OnHit += Active;
+		// Bullet_JX_U sets its bomb off itself, on a hit or when it is disabled.
+		if (!(bullet is Bullet_JX_U))
+			bullet.OnHit += Active;
 	}
 
 	public void Active()

@@ -25,9 +25,9 @@ public class Bullet_JX_U : Bullet
 
         OnHit += delegate (IHitableObject target)
         {
-            // A surviving target disables the bullet, and disabling explodes. A killed target
-            // explodes without disabling.
-            if (!target.IsDead())
+            // A surviving target (or the ground) disables the bullet, and disabling explodes. A
+            // killed target explodes without disabling.
+            if (target == null || !target.IsDead())
             {
                 Disable();
                 return;

@@ -46,7 +46,7 @@ public class Bush : MonoBehaviour
             ));
         moving.Append(transform.DORotate(
             new Vector3(xAngle, 0),
-            1f - bound * movingSpeed
+            (1f - bound) * movingSpeed
             ));
     }
 }

@@ -71,7 +71,7 @@ public class Credit : ISave
             Debug.LogError("Can't Parse " + str);
             return null;
         }
-        var strs = str.Trim().Split(' ');
+        var strs = Regex.Split(Regex.Match(str, GemRegex).Value, @"\s+");
         var value = strs[0].ToInt();
         var typeStr = strs[1];
 

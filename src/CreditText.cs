@@ -16,9 +16,9 @@ public class CreditText : MonoBehaviour
     /// </summary>
     public void SetCredit(Credit credit)
     {
-        if (credit != null)
+        if (this.credit != null)
         {
-            credit.OnUpdate -= UpdateUI;
+            this.credit.OnUpdate -= UpdateUI;
         }
 
         this.credit = credit;

@@ -21,6 +21,7 @@ public class Dusting_JX_U : MonoBehaviour
 		{
 			var dust = PoolingSystem.GetPooledObject<EffectAnimator>(dustPrefab);
 			dust.transform.position = transform.position;
+			dust.Play();
 			yield return new WaitForSeconds(dustInterval);
 		}
 	}

@@ -309,6 +309,7 @@ public class LevelDrawer : SerializedMonoBehaviour
         {
             // While editing, only the current parent among its siblings stays visible. The else
             // branch below shows them all again on release.
+            if (parent.root != parent)
             foreach (Transform child in parent.parent)
             {
                 child.gameObject.SetActive(child == parent);
@@ -322,11 +323,11 @@ public class LevelDrawer : SerializedMonoBehaviour
                 // which becomes -1.
                 var x = (int)((position.x - center.x) / tileWidth);
                 var y = (int)((position.y - center.y) / tileWidth);
-                if (position.x < -tileWidth / 2)
+                if (position.x - center.x < x * tileWidth)
                 {
                     x--;
                 }
-                if (position.y < -tileWidth / 2)
+                if (position.y - center.y < y * tileWidth)
                 {
                     y--;
                 }

@@ -35,7 +35,7 @@ public class MasterYi : Champion {
         if(skill_U.isActiving) {
             return false;
         }
-        if(!base.SkillA(new Skill.Option(), null)) {
+        if(!base.SkillA(option, target)) {
             return false;
         }
         GenSwordEffect();

@@ -70,7 +70,7 @@ public class Monster : Character
 		StartCoroutine(Charging());
     }
 
-	IEnumerator Updating()
+	protected virtual IEnumerator Updating()
 	{
 		// Random jitter staggers monsters so they do not all think on the same frame. The wait
 		// object is reused.

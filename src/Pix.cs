@@ -14,6 +14,14 @@ public class Pix : Monster
         return true;
     }
 
+    /// <summary>
+    /// Pix chases in its own Update, so Monster's chase loop does not run.
+    /// </summary>
+    protected override System.Collections.IEnumerator Updating()
+    {
+        yield break;
+    }
+
     protected override void Update()
 	{
 		base.Update();

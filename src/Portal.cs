@@ -58,7 +58,7 @@ public class Portal : MonoBehaviour
 
             // A guagingTime of zero or less still runs this check, so the loop ends on its first
             // pass.
-            if (1f <= cur) break;
+            if (dstTime <= curTime) break;
             yield return new WaitForEndOfFrame();
         }
 

@@ -39,8 +39,8 @@ public class RandomBuffStoreItem : StoreItem
     }
 
     /// <summary>
-    /// The old buff is removed before rolling, and the roll excludes it. With two or more buffs, a
-    /// re-roll therefore always changes the buff.
+    /// The old buff is removed before rolling, and the roll excludes it unless it is the only one.
+    /// With two or more buffs, a re-roll therefore always changes the buff.
     /// </summary>
     public override void Purchased(Champion champion)
     {
@@ -49,7 +49,7 @@ public class RandomBuffStoreItem : StoreItem
             champion.RemoveBuff(currentBuff);
         }
 
-        currentBuff = buffs.Where(buff => buff != currentBuff).Random();
+        currentBuff = buffs.Where(buff => buff != currentBuff || buffs.Count == 1).Random();
         champion.AddBuff(currentBuff);
     }
 }

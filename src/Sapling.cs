@@ -32,8 +32,6 @@ public class Sapling : Monster
     /// </summary>
     public override bool SkillA(Skill.Option option, IHitableObject target = null)
     {
-		sr.color = Color.white;
-       	reding = sr.DOColor(Color.red, redingTime);
         if (skillA.Active(this, new Skill.Option
         {
             OnEnd = () =>
@@ -44,6 +42,9 @@ public class Sapling : Monster
             }
         }))
         {
+            // The sprite reddens only once the skill has started.
+            sr.color = Color.white;
+            reding = sr.DOColor(Color.red, redingTime);
             return true;
         }
         return false;

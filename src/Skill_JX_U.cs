@@ -10,6 +10,7 @@ public class Skill_JX_U : Skill_Shoot
     [SerializeField] [UsedImplicitly] private float smoothConvertingTime;
 
     private float originXOffset;
+    private float originSmoothness;
     private Transform originCamTarget;
 
     protected override void Active(Attack attack, TargetTags targetTags)
@@ -17,9 +18,11 @@ public class Skill_JX_U : Skill_Shoot
         PlayLoopSound();
         base.Active(attack, targetTags);
 
-        // The original target and offset are saved so they can be restored when the bullet dies.
+        // The original target, offset and smoothness are saved so they can be restored when the
+        // bullet dies.
         originCamTarget = ProCamera2D.Instance.CameraTargets[0].TargetTransform;
         originXOffset = ProCamera2D.Instance.CameraTargets[0].TargetOffset.x;
+        originSmoothness = ProCamera2D.Instance.HorizontalFollowSmoothness;
         
         // Very low smoothness makes the camera keep up with the fast bullet.
         ProCamera2D.Instance.HorizontalFollowSmoothness = 0.01f;
@@ -41,6 +44,7 @@ public class Skill_JX_U : Skill_Shoot
             ProCamera2DShake.Instance.Shake("Explosion(Large)");
             ProCamera2D.Instance.CameraTargets[0].TargetTransform = originCamTarget;
             ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = originXOffset;
+            ProCamera2D.Instance.HorizontalFollowSmoothness = originSmoothness;
             shootedBullet.OnDestroy -= OnDestroyBullet;
             ((Champion)owner).UnLock();
             owner.Invinsible(false, this);

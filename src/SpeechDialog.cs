@@ -57,6 +57,7 @@ public class SpeechDialog : StaticComponent<SpeechDialog>
 
 		this.script = script;
 		this.OnEnd = OnEnd;
+		next = false;
 
 		skipButton.gameObject.SetActive(skipable);
 		// The panel takes touches only while a script plays; Awake and SpeechEnd turn this off.
@@ -131,13 +132,15 @@ public class SpeechDialog : StaticComponent<SpeechDialog>
 
 	public void SpeechEnd()
 	{
-		if(OnEnd != null)
-			OnEnd();
-		
+		// The callback is cleared and the panel closed before it runs, so a later SpeechEnd cannot
+		// call it twice and the callback may float the next script.
+		var OnEnd = this.OnEnd;
+		this.OnEnd = null;
 		speechPanel.gameObject.SetActive(false);
 		touchArea.raycastTarget = false;
-		// The callback is cleared after it runs, so a later SpeechEnd cannot call it twice.
-		OnEnd = null;
+
+		if(OnEnd != null)
+			OnEnd();
 	}
 
 	Dictionary<string, SpeechScript.Position> positions { get { return script.positions; } }

@@ -161,11 +161,13 @@ public abstract class Stage : MonoBehaviour
 
             currentSet.Visit();
             currentSet.transform.localPosition = Vector3.zero;
+            AddPlatformSet(currentSet);
 
             // Each set that becomes visible spawns the next one.
             currentSet.OnVisible += NextSetOn;
         }
 
+        isInitialized = true;
         OnInitialize?.Invoke();
 
         Resources.UnloadUnusedAssets();
@@ -201,6 +203,7 @@ public abstract class Stage : MonoBehaviour
 
         nextSet = generated;
         nextSet.OnVisible += NextSetOn;
+        AddPlatformSet(generated);
 
         if(generated is JunglePlatformSet)
         {
@@ -210,7 +213,8 @@ public abstract class Stage : MonoBehaviour
                 monsterUI.gameObject.SetActive(true);
                 monsterUI.SetMonster(jungleSet.boss);
                 jungleSet.boss.OnKilled += buff => OnAcquireBuff(buff);
-                // The stage's coroutines stop during the jungle fight; progress is computed in Update.
+                OnEnterJungle?.Invoke();
+                // Progress updates pause during the jungle fight and restart on exit.
                 StopAllCoroutines();
             };
 
@@ -222,6 +226,8 @@ public abstract class Stage : MonoBehaviour
             jungleSet.OnExitJungle += () =>
             {
                 monsterUI.gameObject.SetActive(false);
+                StartCoroutine(ProgressUpdating());
+                OnExitJungle?.Invoke();
             };
         }
 
@@ -310,10 +316,11 @@ public abstract class Stage : MonoBehaviour
             // This value is overwritten a few lines below.
             progress = Mathf.InverseLerp(0, lastPositionX, champion.transform.position.x);
             var index = GetChampionPositionIndex();
-            var currentSet = GetCurrentPlatformSet();
+            var currentSet = this.currentSet;
 
-            // Integer division makes the first term 0 whenever the index is below mapLength.
-            progress = (GetChampionPositionIndex() - 1) / mapLength + Mathf.InverseLerp(currentSet.left, currentSet.right, transform.position.x);
+            // The same share as in Update: the sets before this one, plus the champion's fraction
+            // across it.
+            progress = (float)(GetChampionPositionIndex() - 1) / mapLength + Mathf.InverseLerp(currentSet.transform.position.x + currentSet.left, currentSet.transform.position.x + currentSet.right, champion.transform.position.x) / mapLength;
 
             // ignore same index
             if (this.index == index) continue;

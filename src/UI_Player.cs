@@ -44,6 +44,7 @@ public class UI_Player : MonoBehaviour
     [SerializeField] private GameObject damageUpgradeTutorial;
     private ChampionCard champion;
     private Player player;
+    private Quest quest;
 
     void Start()
     {
@@ -59,10 +60,8 @@ public class UI_Player : MonoBehaviour
         var tutorial = PlayerPrefs.GetInt("TUTORIAL", 1) == 1;
         if (tutorial)
         {
-            SingletonComponent<QuestManager>.instance.mainQuest.OnUpdateProgress += () =>
-            {
-                questTutorial.gameObject.SetActive(true);
-            };
+            quest = SingletonComponent<QuestManager>.instance.mainQuest;
+            quest.OnUpdateProgress += ShowQuestTutorial;
             SpeechDialog.FloatScript(SingletonComponent<QuestManager>.instance.mainQuest.scriptId, () =>
             {
                 questTutorial.gameObject.SetActive(true);
@@ -87,6 +86,20 @@ public class UI_Player : MonoBehaviour
     void OnDestroy()
     {
         QuestManager.OnNewQuest -= OnNewQuest;
+        // The tutorials' handlers come off the quest they were added to.
+        if (quest != null)
+        {
+            quest.OnUpdateProgress -= ShowQuestTutorial;
+            quest.OnClear -= HideDamageUpgradeTutorial;
+        }
+    }
+    void ShowQuestTutorial()
+    {
+        questTutorial.gameObject.SetActive(true);
+    }
+    void HideDamageUpgradeTutorial()
+    {
+        damageUpgradeTutorial.gameObject.SetActive(false);
     }
     void OnNewQuest()
     {
@@ -94,9 +107,8 @@ public class UI_Player : MonoBehaviour
         if(SingletonComponent<QuestManager>.instance.mainQuest.id == 103)
         {
             damageUpgradeTutorial.gameObject.SetActive(true);
-            SingletonComponent<QuestManager>.instance.mainQuest.OnClear += ()=>{
-                damageUpgradeTutorial.gameObject.SetActive(false);
-            };
+            quest = SingletonComponent<QuestManager>.instance.mainQuest;
+            quest.OnClear += HideDamageUpgradeTutorial;
         }
     }
     void Update()

@@ -34,7 +34,7 @@ public class UI_Quest : MonoBehaviour
 
     [Header("Text")]
     [SerializeField]
-    string conditionForm = "{0} <color=white>({1}/{2})</color>";
+    string conditionForm = "{0}: {1} <color=white>({2}/{3})</color>";
 
     [Header("Tutorial")]
     [SerializeField]
@@ -131,9 +131,8 @@ public class UI_Quest : MonoBehaviour
         var progress = quest.currentProgress;
         var max = quest.maxProgress;
 
-        // conditionForm has three slots, so the fourth argument is ignored; with the default form
-        // this shows the champion name and condition/current, e.g. "X <color=white>(Kill
-        // 3/1)</color>".
+        // With the default form this shows the champion name, the condition and current/max, e.g.
+        // "X: Kill 3 <color=white>(1/3)</color>".
         conditionText.text = string.Format(
             conditionForm,
             Translator.GetText(quest.championId),

@@ -33,6 +33,11 @@ public class CombatTests
             s.Do("hold left", "wait 0.4", "release left");           // turning faces left
             Assert.Equal(180f, Champ.transform.eulerAngles.y, 1);
             Assert.InRange(x1 - X, 1.8f, 2.2f);
+            var bush = Object.FindObjectOfType<Bush>();              // the start set's, at x 9
+            Assert.Equal(9f, bush.transform.position.x);
+            WalkTo(s, 10f);
+            s.Do("wait 0.8");                                        // swayed and eased back to rest
+            Assert.Equal(0f, bush.transform.eulerAngles.y, 1);
         }
     }
 
@@ -108,6 +113,17 @@ public class CombatTests
     }
 
     [Fact]
+    public void JinxUltimateRocketBlastsOnceOnATargetItLeavesStanding()
+    {
+        using (var s = StageAt(Tier.Challenger))
+        {
+            var m = Spawn("siegeminion", 6);
+            s.Do("press u", "wait 3");
+            Assert.Equal(420 - 100 - 100, m.hp);                     // the rocket's 10 × 10, then one blast
+        }
+    }
+
+    [Fact]
     public void MonstersChaseAndHurtTheChampion()
     {
         using (var s = Stage())
@@ -118,6 +134,13 @@ public class CombatTests
             Assert.Equal(192, Champ.hp);                             // one 8-damage blow so far
             Assert.Contains("Damage \"8\"", hit);
             Assert.Contains("HP Fill <ui_hp_fill> 96%", hit);
+
+            // Pix sees 6 ahead but gives up past 7 × √2: it hangs still, 6 ahead and 9 up.
+            var pix = Spawn("pix", 6);
+            pix.transform.position += Vector3.up * 9;
+            var at = pix.transform.position;
+            s.Do("wait 2");
+            Assert.Equal(at, pix.transform.position);
         }
     }
 

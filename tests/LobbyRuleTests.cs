@@ -19,6 +19,7 @@ public class LobbyRuleTests
             Assert.Equal(Credit.Type.Gold, price.type);
             Assert.Equal(120, (int)price);
             Assert.Equal(Credit.Type.Gem, Credit.Parse("30 gem").type);
+            Assert.Equal(30, (int)Credit.Parse("Price: 30  gem"));    // words around, spaces between
             Assert.Null(Credit.Parse("gold"));
             Assert.ThrowsAny<Exception>(() => Credit.Gem(3) - Credit.Gem(5));
             Assert.ThrowsAny<Exception>(() => Credit.Gem(3) + Credit.Gold(1));

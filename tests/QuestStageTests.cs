@@ -149,6 +149,11 @@ public class QuestStageTests
             var back = s.Do("hold left", "wait 1.5", "release left");
             Assert.True(Champion.instance.transform.position.x < x);             // released
             Assert.DoesNotContain("Speech Text", back + s.Do("hold right", "wait 1.5", "release right"));
+
+            // An end callback that floats the next script leaves it on screen.
+            SpeechDialog.FloatScript("nothing", () => SpeechDialog.FloatScript("stage_tutorial_attack"));
+            s.Do("wait 2", "tap Speech Next", "wait 1");
+            Assert.Contains("SpeechDialog/Speech Panel/Speech Text", LobbyTests.Screen());
         }
     }
 

@@ -142,13 +142,15 @@ public class StageTests
             Assert.True(Champ.isGrounded);
             Assert.Contains("[sound] shoot", s.Do("tap Attack Button"));
             var m = Spawn("meleeminion", 7);
+            int deaths = 0;
+            m.OnDead += () => deaths++;                              // its pool may hand it out again
             Assert.Contains("[sound] ultimate", s.Do("tap Ultimate Button"));
             Assert.Equal(0.1f, Time.timeScale, 3);
             Assert.Equal(0f, Champ.skill_U.guage.value, 2);
             Assert.DoesNotContain("[sound] ultimate", s.Do("tap Ultimate Button"));   // not charged again
             s.Do("wait 3");
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(m.isDead);                                   // 10 × 10 in the blast
+            Assert.Equal(1, deaths);                                 // 10 × 10 in the blast
 
             OpenShop(s);
             s.Do("tap Buy elixir", "tap Purchase Accept", "tap Store Close");

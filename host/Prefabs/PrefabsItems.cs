@@ -88,7 +88,7 @@ public static partial class Prefabs
         Add(BulletPrefab<Bullet>("Jinx Bullet mafia", 0.2f, "hit"));
         Add(BulletPrefab<Bullet_JX_B>("Jinx Rocket", 0.4f, "jx_explosion", penetration: true));
 
-        var u = BulletPrefab<Bullet_JX_U>("Jinx Mega Rocket", 0.5f, "jx_explosion");
+        var u = BulletPrefab<Bullet_JX_U>("Jinx Mega Rocket", 0.5f, "jx_explosion", penetration: true);
         u.With("dustEffectName", "jx_dust").With("dustInterval", 0.1f);
         var bomb = Child(u.gameObject, "bomb").AddComponent<Bullet_Explosion>();
         bomb.With("targetTags", TargetTags.Monster).With("range", 3f).With("damage", 1f)

@@ -287,9 +287,6 @@ public static class StoreSceneBuilder
             var row = Make<UI_Quest>(list, "questTemplate", holder, "quest");
             hidden.Add(row.gameObject);
             Set(row, "detailPanel", detail);
-            // The row passes four values (champion, condition, current, max): its saved form has
-            // four slots, unlike the detail panel's three.
-            Set(row, "conditionForm", "{0}: {1} <color=white>({2}/{3})</color>");
             Bind(row.gameObject, row, nameof(UI_Quest.OnClick));
             Set(row, "isStartedBorder", Image(row.gameObject, "isStartedBorder", "ui_border_started"));
             Set(row, "canClearBorder", Image(row.gameObject, "canClearBorder", "ui_border_clear"));
