@@ -17,8 +17,7 @@ public class CharacterQuest : Quest {
         };
     }
     public override string GetCondition() {
-        var content = base.GetCondition();
-        TransString trans = new TransString(content);
+        TransString trans = new TransString(base.GetCondition());
         trans.AddParam("champion id", () => Translator.GetText(championId));
         return trans;
     }

@@ -52,8 +52,8 @@ public class HitLimitQuest : Quest {
     }
     private void OnClearStage(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
-        if (normalStage.tier < tierLimit) return;
+        TierStage tierStage = (TierStage) stage;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
         // Exceeding the limit blocks clearing but keeps the quest open for a later run.
         if (hitLimit < currentHit) return;

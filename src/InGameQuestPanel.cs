@@ -50,10 +50,10 @@ public class InGameQuestPanel : StaticPrefab<InGameQuestPanel>
     {
         if (quest.CanClear())
         {
-            string str1 = Translator.GetText("quest_success");
+            string successText = Translator.GetText("quest_success");
 
-            maxText.text = str1;
-            minText.text = str1;
+            maxText.text = successText;
+            minText.text = successText;
         }
         else
         {

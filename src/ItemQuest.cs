@@ -20,8 +20,7 @@ public class ItemQuest : Quest {
     }
     protected override void Initialize() {
         // The condition text is built once here and reused by GetCondition.
-        var content = base.GetCondition();
-        this.content = new TransString(content);
+        this.content = new TransString(base.GetCondition());
         this.content.AddParam("monster id", () => Translator.GetText(monsterId).Fill("white"));
         this.content.AddParam("item id", () => Translator.GetText(itemId).Fill("white"));
         this.content.AddParam("count", () => (maxCount.ToString()).Fill("white"));
@@ -36,8 +35,8 @@ public class ItemQuest : Quest {
     }
     private void OnLoadStage(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
-        if (normalStage.tier < tierLimit) return;
+        TierStage tierStage = (TierStage) stage;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
 
         GenerateInGamePanel();

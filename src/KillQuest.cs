@@ -7,8 +7,8 @@ public class KillQuest : Quest {
     private Stage stage;
     private readonly string monsterId;
 
-    public KillQuest(string monsterId, int kill) :
-        base(kill, Quest.ButtonType.TierStage) {
+    public KillQuest(string monsterId, int killCount) :
+        base(killCount, Quest.ButtonType.TierStage) {
         this.monsterId = monsterId;
     }
     protected override void Initialize() {
@@ -18,16 +18,15 @@ public class KillQuest : Quest {
         };
     }
     public override string GetCondition() {
-        var content = base.GetCondition();
-        TransString trans = new TransString(content);
+        TransString trans = new TransString(base.GetCondition());
         trans.AddParam("monster id", () => Translator.GetText(monsterId).Fill("white"));
         trans.AddParam("count", () => maxProgress.ToString().Fill("white"));
         return trans;
     }
     private void OnLoadStage(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
-        if (normalStage.tier < tierLimit) return;
+        TierStage tierStage = (TierStage) stage;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
 
         GenerateInGamePanel();

@@ -112,8 +112,8 @@ public abstract class Quest : ISave {
                 break;
             case "upgrade" :
                 var upgradeId = values[0];
-                var value2 = values[1].ToInt();
-                result = new UpgradeQuest(upgradeId, value2);
+                var upgradeLevel = values[1].ToInt();
+                result = new UpgradeQuest(upgradeId, upgradeLevel);
                 break;
 			default :
 				throw new Exception("Can't Find " + data.type);

@@ -85,12 +85,12 @@ public class QuestManager : SingletonComponent<QuestManager>
     {
 		// The event name joins a fixed prefix and the quest id, so each quest reports as its own
 		// analytics event.
-		var id = "QUEST] " + mainQuest.id;
+		var eventName = "QUEST] " + mainQuest.id;
 		
 		var map = new Dictionary<string, object>();
 		map.Add("play time", Player.instance.GetElapsedTimeAsMinute());
 		
-		Analytics.CustomEvent(id, map);
+		Analytics.CustomEvent(eventName, map);
 
         AudioManager.PlaySound("bling");
         // The analytics event is sent with the cleared quest's id before the switch replaces

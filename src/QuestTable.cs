@@ -48,8 +48,8 @@ public class QuestTable : SingletonScriptableObject<QuestTable>
     {
         datas = new List<QuestData>();
 
-        var data1 = new JSONObject(dataText, -2, false, false);
-        foreach (var json in data1.list)
+        var table = new JSONObject(dataText, -2, false, false);
+        foreach (var json in table.list)
         {
             try
             {

@@ -15,16 +15,15 @@ public class SceneQuest : Quest {
         };
     }
     public override string GetCondition() {
-        var content = base.GetCondition();
-        TransString trans = new TransString(content);
+        TransString trans = new TransString(base.GetCondition());
         trans.AddParam("scene id", () => ("[" + Translator.GetText(stageId) + "]").Fill("white"));
         return trans;
     }
     private void CheckFlag(Stage stage) {
         if (!(stage is QuestStage)) return;
-        QuestStage breakTowerStage = (QuestStage) stage;
+        QuestStage questStage = (QuestStage) stage;
         // Only a QuestStage with a matching id counts, not every cleared stage.
-        if (breakTowerStage.stageId != this.stageId) return;
+        if (questStage.stageId != this.stageId) return;
         currentProgress = 1;
     }
 }

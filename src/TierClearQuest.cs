@@ -21,16 +21,16 @@ public class TierClearQuest : Quest {
     }
     private void TryGenerateInGameQuestPanel(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
+        TierStage tierStage = (TierStage) stage;
         // Lower tiers neither show the panel nor count.
-        if (normalStage.tier < tierLimit) return;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
         GenerateInGamePanel();
     }
     private void CheckFlag(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
-        if (normalStage.tier < tierLimit) return;
+        TierStage tierStage = (TierStage) stage;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
         currentProgress = maxProgress;
     }

@@ -62,8 +62,8 @@ public class TimeLimitQuest : Quest {
     }
     private void OnClearStage(Stage stage) {
         if (!(stage is TierStage)) return;
-        TierStage normalStage = (TierStage) stage;
-        if (normalStage.tier < tierLimit) return;
+        TierStage tierStage = (TierStage) stage;
+        if (tierStage.tier < tierLimit) return;
         if (stage.champion.id != championId) return;
         // Arriving exactly at the deadline still counts; later does not.
         if ((atStart + timeLimit) < Time.time) return;

@@ -128,9 +128,6 @@ public class UI_Quest : MonoBehaviour
 
     void UpdateState()
     {
-        var progress = quest.currentProgress;
-        var max = quest.maxProgress;
-
         // With the default form this shows the champion name, the condition and current/max, e.g.
         // "X: Kill 3 <color=white>(1/3)</color>".
         conditionText.text = string.Format(

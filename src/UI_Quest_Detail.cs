@@ -95,13 +95,13 @@ public class UI_Quest_Detail : MonoBehaviour
     /// </summary>
     public void StartEventStage()
     {
-        var squest = (SceneQuest)quest;
+        var sceneQuest = (SceneQuest)quest;
 
-        var stageId = squest.stageId;
+        var stageId = sceneQuest.stageId;
         var transString = new TransString(Translator.GetText("ask_go_event_stage"));
         // The stage name is built lazily, translated, wrapped in brackets and coloured white.
         transString.AddParam("stage", () => ("[" + Translator.GetText(stageId) + "]").Fill("white"));
-        dialog.Float((string)transString, () =>
+        dialog.Float(transString, () =>
         {
             StageManager.StartEventStage(quest.tierLimit, quest.championId, stageId);
         });
@@ -177,9 +177,6 @@ public class UI_Quest_Detail : MonoBehaviour
 
     void UpdateState()
     {
-        var progress = quest.currentProgress;
-        var max = quest.maxProgress;
-
         // Unlike the list row, this form gets exactly three arguments: condition, current and max.
         conditionText.text =
             string.Format(conditionForm, quest.GetCondition(), quest.currentProgress, quest.maxProgress);

@@ -19,8 +19,7 @@ public class UpgradeQuest : Quest {
         };
     }
     public override string GetCondition() {
-        var content = base.GetCondition();
-        TransString trans = new TransString(content);
+        TransString trans = new TransString(base.GetCondition());
         trans.AddParam("upgrade id", () => (upgrade.GetName()).Fill("white"));
         trans.AddParam("level", () => (maxProgress.ToString()).Fill("white"));
         return trans;
