@@ -91,7 +91,7 @@ public class BossEvent : MonoBehaviour {
         ProCamera2D.Instance.enabled = false;
 
         // The current size is saved so the second half of the sequence restores it.
-        float orthorgoic = Camera.main.orthographicSize;
+        float originalOrthoSize = Camera.main.orthographicSize;
         Sequence sequence = DOTween.Sequence();
 
         champion.Stop();
@@ -110,10 +110,10 @@ public class BossEvent : MonoBehaviour {
         {
             // Captured when the intro starts, so the camera returns to the midpoint of where
             // champion and boss stood then.
-            float lastAppearPosX = ( champion.transform.position.x + boss.transform.position.x ) / 2;
+            float midpointX = ( champion.transform.position.x + boss.transform.position.x ) / 2;
 
-            sequence.Append( Camera.main.transform.DOMoveX( lastAppearPosX, zoomDuring ) );
-            sequence.Join( Camera.main.DOOrthoSize( orthorgoic, zoomDuring ) );
+            sequence.Append( Camera.main.transform.DOMoveX( midpointX, zoomDuring ) );
+            sequence.Join( Camera.main.DOOrthoSize( originalOrthoSize, zoomDuring ) );
 
             sequence.OnComplete( () => {
                 gamePad.gameObject.SetActive( true );

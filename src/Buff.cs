@@ -66,8 +66,8 @@ public class Buff {
 
         // Timed buffs nest the short text inside the "bf_during" template together with the
         // duration.
-        var template2 = Translator.GetText($"bf_during");
-        content = new TransString(template2);
+        var duringTemplate = Translator.GetText("bf_during");
+        content = new TransString(duringTemplate);
         content.AddParam("during", () => during);
         content.AddParam("value", () => miniContent);
 
@@ -170,11 +170,11 @@ public class Buff {
 
         if(hasDefaultName) {
             // id needs an '_' or sp[1] throws; "name_b" gives the translation of "name" plus " B".
-            var sp = id.ToString().Split('_');
-            var temp = sp[0];
+            var sp = id.Split('_');
+            var baseId = sp[0];
             var suffix = sp[1];
 
-            return Translator.GetText(temp) + " " + suffix.ToUpper();
+            return Translator.GetText(baseId) + " " + suffix.ToUpper();
         }
 
         return Translator.GetText(id);

@@ -9,7 +9,7 @@ public class Bullet : PoolableObject {
 
     public event Action<IHitableObject> OnHit;
 
-    [HeaderAttribute("Bullet")]
+    [Header("Bullet")]
 
     [SerializeField]
     private bool useHitEffect = true;

@@ -32,12 +32,12 @@ public class Bullet_Explosion : MonoBehaviour
 		var targets = Physics2D.CircleCastAll(transform.position, range, Vector2.zero, 1, Attack.HitableLayerMask + Attack.AttackLayerMask);
 		for (int i = 0; i < targets.Length; i++)
 		{
-			var gameObject = targets[i].collider.gameObject;
+			var hitObject = targets[i].collider.gameObject;
 			// Projectiles from another owner are removed. The bullet's own projectiles are
 			// skipped.
-			if (removeBullet && gameObject.tag == "Projectile")
+			if (removeBullet && hitObject.tag == "Projectile")
             {
-                var otherBullet = gameObject.GetComponent<Bullet>();
+                var otherBullet = hitObject.GetComponent<Bullet>();
                 if (otherBullet.owner != bullet.owner)
                 {
                     otherBullet.Disable();
@@ -46,10 +46,10 @@ public class Bullet_Explosion : MonoBehaviour
             }
 			else
             {
-				if (!HitableBody.CanHit(gameObject.tag, targetTags)) {
+				if (!HitableBody.CanHit(hitObject.tag, targetTags)) {
 					continue;
 				}
-				var hitable = gameObject.GetComponent<HitableBody>().owner;
+				var hitable = hitObject.GetComponent<HitableBody>().owner;
 				if (useHitEffect) {
 					EffectAnimator.Play(hitEffectName, hitable.GetPosition());
 				}

@@ -1,11 +1,12 @@
 using System;
 using UnityEngine;
 using UniRx;
+using Sirenix.OdinInspector;
 
 [Serializable]
 public class Bullet_JX_U : Bullet
 {
-	[SerializeField, Header("GetEffectNames")] string dustEffectName;
+	[SerializeField, ValueDropdown("GetEffectNames")] string dustEffectName;
 	[SerializeField] Bullet_Explosion bomb;
 	float atDust;
 	[SerializeField] float dustInterval = 0.1f;

@@ -146,7 +146,7 @@ public abstract class Champion : Character {
     public override bool SkillA(Skill.Option option, IHitableObject target = null) {
         // Every basic attack hit calls Charge, which fills the gauge of every child skill,
         // including B and U.
-        option.OnHit += new Action<IHitableObject>(Charge);
+        option.OnHit += Charge;
         if(!ActiveSkill(skillA, option, target)) {
             return false;
         }
@@ -178,7 +178,7 @@ public abstract class Champion : Character {
         if(OnUpdatePosionItem != null) OnUpdatePosionItem();
     }
 
-    public void Charge(IHitableObject b) {
+    public void Charge(IHitableObject target) {
         for(int i = 0; i < skills.Length; i++)
             skills[i].Charge();
 
@@ -482,37 +482,37 @@ public abstract class Champion : Character {
     /// </summary>
     private Collider2D FindNearGround(Vector3 center) {
         var r = 1;
-        RaycastHit2D curCollider;
+        RaycastHit2D curHit;
         // Bit mask with only the Ground layer set.
         int layerMask = 1 << LayerMask.NameToLayer("Ground");
         do {
-            curCollider = Physics2D.CircleCast(center, r++, Vector3.zero, 0, layerMask);
+            curHit = Physics2D.CircleCast(center, r++, Vector3.zero, 0, layerMask);
 
-        } while(!curCollider || curCollider.collider == null);
+        } while(!curHit || curHit.collider == null);
         var recLimit = 100;
-        HashSet<Collider2D> du
+        HashSet<Collider2D> visited
             = new HashSet<Collider2D>();
         while(true) {
             if(recLimit-- < 0) {
                 throw new Exception("Max Rec Limit");
             }
-            du.Add(curCollider.collider);
+            visited.Add(curHit.collider);
             // Visited pieces are disabled so the next ray cannot hit them again. All of them are
             // re-enabled after the loop.
-            curCollider.collider.gameObject.SetActive(false);
-            var nextCollider
-                = Physics2D.Raycast(curCollider.transform.position + new Vector3(0.5f, 1.5f), Vector3.up,
+            curHit.collider.gameObject.SetActive(false);
+            var nextHit
+                = Physics2D.Raycast(curHit.transform.position + new Vector3(0.5f, 1.5f), Vector3.up,
                 2f, layerMask);
-            if(!nextCollider) {
+            if(!nextHit) {
                 break;
             }
-            Debug.Log(nextCollider.collider.gameObject.name);
-            curCollider = nextCollider;
+            Debug.Log(nextHit.collider.gameObject.name);
+            curHit = nextHit;
         }
-        foreach(var i in du) {
-            i.gameObject.SetActive(true);
+        foreach(var collider in visited) {
+            collider.gameObject.SetActive(true);
         }
-        return curCollider.collider;
+        return curHit.collider;
     }
 
     /// <summary>

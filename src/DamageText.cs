@@ -32,8 +32,6 @@ public class DamageText : StaticComponent<DamageText>
 
     private void Float_(int damage, Vector3 position, Color color)
     {
-        DamageTextInstance instance = pool.GetPooledObject();
-
-        instance.Float(damage, position, color);
+        pool.GetPooledObject().Float(damage, position, color);
     }
 }

@@ -13,16 +13,16 @@ public class EffectAnimator : PoolableObject
 
     public static EffectAnimator Play(string effectName, Vector3 position)
     {
-        var esn = Play(effectName, position, Quaternion.identity);
-        esn.transform.localScale = Vector3.one;
-        return esn;
+        var effect = Play(effectName, position, Quaternion.identity);
+        effect.transform.localScale = Vector3.one;
+        return effect;
     }
 
     public static EffectAnimator Play(string effectName, Vector3 position, Vector3 scale)
     {
-        var esn = Play(effectName, position, Quaternion.identity);
-        esn.transform.localScale = scale;
-        return esn;
+        var effect = Play(effectName, position, Quaternion.identity);
+        effect.transform.localScale = scale;
+        return effect;
     }
 
     public static EffectAnimator Play(string effectName, Vector3 position, Quaternion rotation)
@@ -35,21 +35,21 @@ public class EffectAnimator : PoolableObject
         // The prefab is loaded from Resources on first use and cached for later calls.
         prefab = prefab ?? Resources.Load<EffectAnimator>("Prefabs/Effect Animator");
 
-        var esn = PoolingSystem.GetPooledObject<EffectAnimator>(prefab);
-        esn.transform.localScale = scale;
+        var effect = PoolingSystem.GetPooledObject<EffectAnimator>(prefab);
+        effect.transform.localScale = scale;
         // The frame interval is read from EffectTable only when the pooled instance switches
         // effect name. Reusing an instance for the same effect keeps its current interval.
-        if (esn.effectName != effectName)
+        if (effect.effectName != effectName)
         {
-            esn.effectName = effectName;
-            esn.interval = EffectTable.GetEffect(effectName).interval;
+            effect.effectName = effectName;
+            effect.interval = EffectTable.GetEffect(effectName).interval;
         }
 
-        esn.transform.position = position;
-        esn.transform.rotation = rotation;
-        esn.Play();
+        effect.transform.position = position;
+        effect.transform.rotation = rotation;
+        effect.Play();
 
-        return esn;
+        return effect;
     }
 
     [SerializeField]

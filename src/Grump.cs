@@ -25,7 +25,7 @@ public class Grump : JungleMonster
 		// 4 = 13. Areas are compared squared.
 		var vec = (Vector2)(target.transform.position - transform.position);
 		vec.y = 2;
-		float magnitude = vec.sqrMagnitude;
+		float sqrDistance = vec.sqrMagnitude;
 
 		if (ActiveSkill(skillC)) {
 			return;
@@ -36,7 +36,7 @@ public class Grump : JungleMonster
 			return;
 		}
 
-		if (farArea * farArea < magnitude) {
+		if (farArea * farArea < sqrDistance) {
 			if (ActiveSkill(skillD)) {
 				return;
 			}
@@ -44,7 +44,7 @@ public class Grump : JungleMonster
 
 		// Walks in when too close or too far. Only the band between nearArea and farArea attacks
 		// with A.
-		if (magnitude < nearArea * nearArea || farArea * farArea < magnitude)
+		if (sqrDistance < nearArea * nearArea || farArea * farArea < sqrDistance)
 		{
 			animator.Move();
 			MoveTo(target);

@@ -43,8 +43,7 @@ public class ItemSpawner:MonoBehaviour
         {
             GameObjectPoolingSystem.TryAddPrefab(prefab, 10);
         }
-        var item = GameObjectPoolingSystem.GetPooledObject(prefab);
-        return item;
+        return GameObjectPoolingSystem.GetPooledObject(prefab);
     }
 
     void UpdateSprite()

@@ -17,12 +17,12 @@ public class Jinx : Champion {
         return base.SkillU(option, target);
     }
 
-    private void BombB(IHitableObject a) {
+    private void BombB(IHitableObject target) {
         TimeManager.instance.AddTimeScale(0.25f, 0.14f);
         ProCamera2DShake.Instance.Shake("Explosion(Small)");
     }
 
-    private void BombU(IHitableObject a) {
+    private void BombU(IHitableObject target) {
         TimeManager.instance.AddTimeScale(0.25f, 0.14f);
         ProCamera2DShake.Instance.Shake("Explosion(Small)");
     }

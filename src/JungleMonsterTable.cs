@@ -98,13 +98,13 @@ public class JungleMonsterTable : SingletonScriptableObject<JungleMonsterTable>
         float totalRate = 0;
         var randomRate = UnityEngine.Random.Range(0f, 1f);
         // Single throws unless exactly one entry exists for the tier.
-        var buffDatas = instance.buffDatas.Where(t =>t.tier==tier).Single();
+        var tierBuffData = instance.buffDatas.Where(t =>t.tier==tier).Single();
 
         // The running total carries over between passes, so rates summing below the roll still end
         // after more loops. If every rate is zero or the list is empty, it never returns.
         while (true)
         {
-            foreach (var buff in buffDatas.buffs)
+            foreach (var buff in tierBuffData.buffs)
             {
                 totalRate += buff.rate;
                 if (totalRate < randomRate)

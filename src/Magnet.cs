@@ -85,7 +85,6 @@ public class Magnet : MonoBehaviour
                 continue;
             }
             var direction = this.transform.position - item.transform.position;
-            var distance = direction.magnitude;
             // Moves force units per second regardless of distance; Time.deltaTime gives the fixed
             // step here.
             direction = direction.normalized * force * Time.deltaTime;

@@ -74,9 +74,9 @@ public class Monster : Character
 	{
 		// Random jitter staggers monsters so they do not all think on the same frame. The wait
 		// object is reused.
-		var time = new WaitForSeconds(0.1f + Random.Range(0f, 0.05f));
+		var wait = new WaitForSeconds(0.1f + Random.Range(0f, 0.05f));
 		while (true) {
-			yield return time;
+			yield return wait;
             if (Champion.instance == null) {
 				continue;
             }

@@ -74,29 +74,28 @@ public class Shooter : SerializedMonoBehaviour
         bullet.transform.position = src.transform.position;
 
         // The direction is not normalised, so its length depends on how far away dst is.
-        var v = dst - src.position;
+        var direction = dst - src.position;
 
         if (useRandomAngle)
         {
             // Degrees become radians with 3.14 in place of pi, and the rotation is only about z,
-            // so v.z is dropped.
+            // so direction.z is dropped.
             float radian = Random.Range(-angle, angle) / 180f * 3.14f;
             float s = Mathf.Sin(radian);
             float c = Mathf.Cos(radian);
 
-            float newX = v.x * c - v.y * s;
-            float newY = v.x * s + v.y * c;
-            v = new Vector3(newX, newY);
+            float newX = direction.x * c - direction.y * s;
+            float newY = direction.x * s + direction.y * c;
+            direction = new Vector3(newX, newY);
         }
 
-        bullet.Shooted(attack, shootingSpeed, v, duration, targetTags);
+        bullet.Shooted(attack, shootingSpeed, direction, duration, targetTags);
 
         return bullet;
     }
 
     Bullet GetIdleBullet()
     {
-        var bullet = PoolingSystem.GetPooledObject(bulletPrefab);
-        return bullet;
+        return PoolingSystem.GetPooledObject(bulletPrefab);
     }
 }

@@ -104,9 +104,9 @@ public abstract class Skill : MonoBehaviour
     /// <summary>
     /// Fraction taken off the cooltime: 0.3 turns 10 s into 7 s. Capped at 0.9.
     /// </summary>
-    public void SetCooltimeDecrease(float cooltime)
+    public void SetCooltimeDecrease(float decrease)
     {
-        cooltimeDecrease = Mathf.Min(cooltime, 0.9f);
+        cooltimeDecrease = Mathf.Min(decrease, 0.9f);
     }
 
     private float GetCooltime()

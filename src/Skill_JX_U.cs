@@ -30,7 +30,7 @@ public class Skill_JX_U : Skill_Shoot
         ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = 0f;
 
         ((Champion)owner).Lock();
-        ((Champion)owner).Invinsible(true, this);
+        owner.Invinsible(true, this);
         isActiving = true;
         // The owner stays locked and invulnerable until the bullet's destroy event.
         shootedBullet.OnDestroy += OnDestroyBullet;        

@@ -39,20 +39,20 @@ public class Skill_MY_B : Skill
     {
         // With a zero direction the cast is simply a circle overlap of radius range at the skill's
         // position.
-        var hit = Physics2D.CircleCastAll(transform.position, range, Vector3.zero, 1f, Attack.HitableLayerMask);
-        hit = hit
+        var hits = Physics2D.CircleCastAll(transform.position, range, Vector3.zero, 1f, Attack.HitableLayerMask);
+        hits = hits
             .Where(
                 (target) =>
                     HitableBody.CanHit(target.collider.tag, targetTags) && !hitedTargets.Contains(target.collider.gameObject))
             .ToArray();
 
-        if (hit.Length == 0)
+        if (hits.Length == 0)
         {
             return null;
         }
 
         // Squared distances sort the same as real distances and skip the square root.
-        Array.Sort(hit, (t1, t2) =>
+        Array.Sort(hits, (t1, t2) =>
         {
             var dist1 = (transform.position - t1.transform.position).sqrMagnitude;
             var dist2 = (transform.position - t2.transform.position).sqrMagnitude;
@@ -60,7 +60,7 @@ public class Skill_MY_B : Skill
             return dist1.CompareTo(dist2);
         });
 
-        return hit[0].collider.GetComponent<HitableBody>().owner;
+        return hits[0].collider.GetComponent<HitableBody>().owner;
     }
 
     private IEnumerator Activing(Attack attack, TargetTags targetTags)
@@ -68,7 +68,7 @@ public class Skill_MY_B : Skill
         isActiving = true;
 
         ((Champion)owner).Hold(true);
-        ((Champion)owner).animator.Disable();
+        owner.animator.Disable();
         owner.Invinsible(true, this);
         body.gameObject.SetActive(true);
 
@@ -108,7 +108,7 @@ public class Skill_MY_B : Skill
 
         body.gameObject.SetActive(false);
 
-        ((Champion)owner).animator.Enable();
+        owner.animator.Enable();
         ((Champion)owner).Hold(false);
         isActiving = false;
         // Cleared so the next activation can hit the same enemies again.

@@ -43,12 +43,12 @@ public class Skill_MY_U : Skill
         buff = new Buff(buffId);
         ((Champion)owner).AddBuff(buff);
 
-        var currentTime = Time.time;
+        var startTime = Time.time;
         // Each hit charges the champion.
         attack.OnHit += ((Champion)owner).Charge;
         owner.Invinsible(true, this);
 
-        while (Time.time < currentTime + during)
+        while (Time.time < startTime + during)
         {
             // Death ends the frenzy early, and cleanup still runs.
             if (owner.isDead)

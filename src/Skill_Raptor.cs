@@ -47,8 +47,7 @@ public class Skill_Raptor : Skill
         AudioManager.PlaySound(attackSound);
         animator.SetTrigger("Attack");
 
-        var src = Time.time;
-        var dst = src + flyingTime;
+        var endTime = Time.time + flyingTime;
         var dir = target.GetPosition() - transform.position;
         // Horizontal movement only.
         dir.y = 0;
@@ -59,7 +58,7 @@ public class Skill_Raptor : Skill
             dir = -dir;
         }
 
-        while (Time.time < dst)
+        while (Time.time < endTime)
         {
             // Speed is flyingDistance spread evenly over flyingTime.
             float delta = flyingDistance / flyingTime * Time.deltaTime;
