@@ -12,7 +12,7 @@ public class Credit : ISave
     /// Matches a count, whitespace, then a currency word, e.g. "120 gold". The match is not
     /// anchored, so text around the price is allowed.
     /// </summary>
-    const string GemRegex = @"\d+\s+(gem|gold|Gem|Gold)";
+    const string PriceRegex = @"\d+\s+(gem|gold|Gem|Gold)";
 
     public enum Type
     {
@@ -56,7 +56,7 @@ public class Credit : ISave
 
     public static bool CanParse(string str)
     {
-        var regex = new Regex(GemRegex);
+        var regex = new Regex(PriceRegex);
         return regex.IsMatch(str);
     }
 
@@ -71,7 +71,7 @@ public class Credit : ISave
             Debug.LogError("Can't Parse " + str);
             return null;
         }
-        var strs = Regex.Split(Regex.Match(str, GemRegex).Value, @"\s+");
+        var strs = Regex.Split(Regex.Match(str, PriceRegex).Value, @"\s+");
         var value = strs[0].ToInt();
         var typeStr = strs[1];
 
@@ -130,8 +130,7 @@ public class Credit : ISave
         {
             throw new Exception("TypeMisMatch " + c1.type + ", " + c2.type);
         }
-        var cr = new Credit(c1.type, c1.value + c2.value);
-        return cr;
+        return new Credit(c1.type, c1.value + c2.value);
     }
 
     public static Credit operator ++(Credit c1)
@@ -157,20 +156,17 @@ public class Credit : ISave
             throw new Exception("Credit < 0 ..." + value);
         }
 
-        var cr = new Credit(c1.type, c1.value - c2.value);
-        return cr;
+        return new Credit(c1.type, c1.value - c2.value);
     }
 
     public static Credit operator +(Credit c, int value)
     {
-        var cr = new Credit(c.type, c.value + value);
-        return cr;
+        return new Credit(c.type, c.value + value);
     }
 
     public static Credit operator -(Credit c, int value)
     {
-        var cr = new Credit(c.type, c.value - value);
-        return cr;
+        return new Credit(c.type, c.value - value);
     }
 
     #endregion

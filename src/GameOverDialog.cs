@@ -104,11 +104,11 @@ public class GameOverDialog : MonoBehaviour
             yield return new WaitForSeconds(goldDuring);
         }
 
-        var currentKill = 0;
-        DOTween.To(() => currentKill,
+        var currentScore = 0;
+        DOTween.To(() => currentScore,
                    v => {
-                       currentKill = v;
-                       scoreText.text = currentKill.ToString("D8");
+                       currentScore = v;
+                       scoreText.text = currentScore.ToString("D8");
                    }, score, goldDuring);
         yield return new WaitForSeconds(goldDuring);
 

@@ -110,8 +110,8 @@ public class JunglePlatformSet : PlatformSet
     /// </summary>
     void Clear()
     {
-        // Loop count is m; currently one gem.
-        for (int i = 0, m = 1; i < m; i++)
+        // Loop count is gemCount; currently one gem.
+        for (int i = 0, gemCount = 1; i < gemCount; i++)
         {
             var gemInstance = Instantiate(ItemTable.GetGem());
             // Integer Range excludes the max, so offsets are only -1 or 0.

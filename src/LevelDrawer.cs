@@ -273,25 +273,25 @@ public class LevelDrawer : SerializedMonoBehaviour
         // have a parent of its own.
         if (Input.GetKeyDown(KeyCode.BackQuote))
         {
-            var a = 0;
+            var nextIndex = 0;
             for (int i = 0; i < parent.parent.childCount; i++)
             {
                 if (parent.parent.GetChild(i) == parent)
                 {
-                    a = (i + 1) % parent.parent.childCount;
-                    parent = parent.parent.GetChild(a);
+                    nextIndex = (i + 1) % parent.parent.childCount;
+                    parent = parent.parent.GetChild(nextIndex);
                     break;
                 }
             }
         }
         // The scroll wheel moves the cursor's sorting order one step per frame in which it is
         // scrolled. Placed objects take this order plus one.
-        var ss = Input.GetAxis("Mouse ScrollWheel");
-        if (ss < 0)
+        var scroll = Input.GetAxis("Mouse ScrollWheel");
+        if (scroll < 0)
         {
             cursor.sortingOrder--;
         }
-        if (0 < ss)
+        if (0 < scroll)
         {
             cursor.sortingOrder++;
         }
@@ -362,8 +362,8 @@ public class LevelDrawer : SerializedMonoBehaviour
                     // Spawners get order -1, and the coroutine enables their renderer 0.3 s after
                     // placement.
                     sr.sortingOrder = -1;
-                    Action a = () => { sr.enabled = true; };
-                    StartCoroutine(a.After(0.3f));
+                    Action showRenderer = () => { sr.enabled = true; };
+                    StartCoroutine(showRenderer.After(0.3f));
                 }
             }
         }
@@ -374,9 +374,8 @@ public class LevelDrawer : SerializedMonoBehaviour
                 child.gameObject.SetActive(true);
             }
         }
-        var _select = keys;
-        int x1 = _select.GetLength(0);
-        int y1 = _select.GetLength(1);
+        int x1 = keys.GetLength(0);
+        int y1 = keys.GetLength(1);
         for (int i = 0; i < x1; i++)
         {
             for (int j = 0; j < y1; j++)

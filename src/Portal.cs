@@ -52,9 +52,9 @@ public class Portal : MonoBehaviour
         while (true)
         {
             var curTime = Time.time;
-            var cur = Mathf.InverseLerp(srcTime, dstTime, curTime);
+            var progress = Mathf.InverseLerp(srcTime, dstTime, curTime);
 
-            slider.value = cur;
+            slider.value = progress;
 
             // A guagingTime of zero or less still runs this check, so the loop ends on its first
             // pass.

@@ -27,10 +27,10 @@ public class ResurrectionDialog : MonoBehaviour
         // AddParam time.
         title.AddParam("current", () => resCount);
         title.AddParam("max", () => maxResCount);
-        titleText.text = (string)title;
+        titleText.text = title;
         var content = new TransString(Translator.GetText("revive_count"));
         content.AddParam("max", () => maxResCount);
-        contentText.text = (string)content;
+        contentText.text = content;
 
         resCoinButton.interactable = canCoinRes;
         adCoinButton.interactable = canAdRes;

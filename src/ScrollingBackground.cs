@@ -27,12 +27,10 @@ public class ScrollingBackground : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		var pos = 0f;
-
 		// The modulo period is width / rate, so after scaling the offset stays within one strip
 		// width; e.g. width 10, rate 0.5, camera x 27 gives 27 % 20 = 7, then -3.5. A rate of zero
 		// divides by zero.
-		pos = target.transform.position.x % (width / rate);
+		var pos = target.transform.position.x % (width / rate);
 		pos *= -rate;
         
 		backgrounds.transform.localPosition = new Vector2(pos, backgrounds.transform.localPosition.y);

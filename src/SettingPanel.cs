@@ -56,7 +56,7 @@ public class SettingPanel : MonoBehaviour
     {
         // Rounding to two places keeps the label to whole percents, e.g. 0.456 becomes 0.46 and
         // shows "46%".
-        volume = (float)Math.Round((double)volume, 2);
+        volume = (float)Math.Round(volume, 2);
         AudioManager.SetMusicVolume(volume);
         // Reads back the stored value so text and slider show whatever AudioManager actually kept.
         float valume = AudioManager.instance.musicVolume;
@@ -65,7 +65,7 @@ public class SettingPanel : MonoBehaviour
     }
     public void SetSoundVolume(float volume)
     {
-        volume = (float)Math.Round((double)volume, 2);
+        volume = (float)Math.Round(volume, 2);
         AudioManager.SetSoundVolume(volume);
         float valume = AudioManager.instance.soundVolume;
         soundText.text = $"{valume * 100}%";

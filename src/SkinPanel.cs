@@ -58,13 +58,13 @@ public class SkinPanel : MonoBehaviour
     public void SetChampion(ChampionCard champion)
     {
         this.champion = champion;
-        foreach (var ccc in skins)
+        foreach (var skinUI in skins)
         {
-            Destroy(ccc.gameObject);
+            Destroy(skinUI.gameObject);
         }
-        foreach (var c in navElements)
+        foreach (var navElement in navElements)
         {
-            Destroy(c.gameObject);
+            Destroy(navElement.gameObject);
         }
         skins.Clear();
         navElements.Clear();
@@ -72,18 +72,18 @@ public class SkinPanel : MonoBehaviour
         var index = PlayerPrefs.GetInt("skin_" + champion.id, 0);
         foreach (var skin in champion.skins)
         {
-            var ccc = Instantiate(skinUIPrefab, skinHolder);
+            var skinUI = Instantiate(skinUIPrefab, skinHolder);
 
-            ccc.gameObject.SetActive(true);
-            ccc.SetSkin(skin);
-            ccc.OnPurchased += delegate
+            skinUI.gameObject.SetActive(true);
+            skinUI.SetSkin(skin);
+            skinUI.OnPurchased += delegate
             {
                 // Index is looked up at click time, since the captured card stays valid while the
                 // list is rebuilt only by this method.
-                int i = skins.IndexOf(ccc);
+                int i = skins.IndexOf(skinUI);
                 SetIndex(i);
             };
-            skins.Add(ccc);
+            skins.Add(skinUI);
 
             var navElement = Instantiate(navElementPrefab, navHolder);
             navElement.gameObject.SetActive(true);

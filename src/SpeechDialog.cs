@@ -80,13 +80,12 @@ public class SpeechDialog : StaticComponent<SpeechDialog>
 
 			right.gameObject.SetActive(false);
 			left.gameObject.SetActive(false);
-			var position = left;
 
 			// Every speaker shows on the left; the script's positions are not read here.
 			if (speech.id != string.Empty)
 			{
 				left.gameObject.SetActive(true);
-				position.sprite = SpriteStorage.GetSpeechSprite(speech.id);
+				left.sprite = SpriteStorage.GetSpeechSprite(speech.id);
 			}
 
 			speechText.text = string.Empty;

@@ -156,8 +156,8 @@ public abstract class Stage : MonoBehaviour
             }
 
             // create platform set
-            var index = platformSetPrefabs[this.index];
-            currentSet = platformSetDict[index].GetPooledObject();
+            var firstPrefab = platformSetPrefabs[index];
+            currentSet = platformSetDict[firstPrefab].GetPooledObject();
 
             currentSet.Visit();
             currentSet.transform.localPosition = Vector3.zero;
@@ -251,16 +251,16 @@ public abstract class Stage : MonoBehaviour
             bossSet.OnClear += Clear;
         }
 
-        // With mapLength 12: center 6, center2 3. Slots up to 3 have no jungle, 4 to 6 have
+        // With mapLength 12: center 6, quarter 3. Slots up to 3 have no jungle, 4 to 6 have
         // jungle, 7 to 9 do not, and 10 on have jungle.
         var center = mapLength / 2;
-        var center2 = center / 2;
+        var quarter = center / 2;
 
-        if (index - 1 < center2)
+        if (index - 1 < quarter)
         {
             JungleBackground(false);
         }
-        else if (center + center2 < index - 1)
+        else if (center + quarter < index - 1)
         {
             JungleBackground(true);
         }
@@ -296,15 +296,14 @@ public abstract class Stage : MonoBehaviour
 
     protected virtual void Update()
     {
-        var progressInnerIndex = GetChampionPositionIndex();
         var left = currentSet.transform.position.x + currentSet.left;
         var right = currentSet.transform.position.x + currentSet.right;
         // This set's share of the level: the champion's fraction across the set, divided by
         // mapLength.
-        var half = Mathf.InverseLerp(left, right, champion.transform.position.x) / mapLength;
+        var setProgress = Mathf.InverseLerp(left, right, champion.transform.position.x) / mapLength;
 
         // The slot index counts from 1 here; index 0 makes the first term negative.
-        progress = ((float)(GetChampionPositionIndex() - 1) / mapLength) + half;
+        progress = ((float)(GetChampionPositionIndex() - 1) / mapLength) + setProgress;
     }
 
     protected IEnumerator ProgressUpdating()
@@ -351,13 +350,13 @@ public abstract class Stage : MonoBehaviour
 
             var len = platformSets.Count;
             var half = len / 2;
-            var hhalf = half / 2;
+            var quarter = half / 2;
 
-            if (index < hhalf)
+            if (index < quarter)
             {
                 JungleBackground(false);
             }
-            else if (half + hhalf < index)
+            else if (half + quarter < index)
             {
                 JungleBackground(true);
             }
@@ -424,20 +423,20 @@ public abstract class Stage : MonoBehaviour
             return (value < platformPositions[rightIndex]) ? leftIndex : rightIndex;
         }
 
-        var twinIndex = (leftIndex + rightIndex) / 2;
-        var twinValue = platformPositions[twinIndex];
+        var midIndex = (leftIndex + rightIndex) / 2;
+        var midValue = platformPositions[midIndex];
 
-        if(twinValue < value)
+        if(midValue < value)
         {
-            return BinarySearch(twinIndex, rightIndex, value);
+            return BinarySearch(midIndex, rightIndex, value);
         }
-        else if(value < twinValue)
+        else if(value < midValue)
         {
-            return BinarySearch(leftIndex, twinIndex, value);
+            return BinarySearch(leftIndex, midIndex, value);
         }
         else
         {
-            return twinIndex;
+            return midIndex;
         }
     }
 

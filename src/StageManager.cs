@@ -97,11 +97,11 @@ public class StageManager : StaticComponent<StageManager>
 
         var highScore = playerData.GetChampion(championId).highScore;
 
-        var skin = playerData.GetChampion(championId).GetBuffs();
+        var skinBuffs = playerData.GetChampion(championId).GetBuffs();
 
-        var upgrade = new Dictionary<string, float>();
+        var upgrades = new Dictionary<string, float>();
         foreach (var kv in playerData.GetChampion(championId).upgrades)
-            upgrade.Add(kv.Key, kv.Value.GetValue());
+            upgrades.Add(kv.Key, kv.Value.GetValue());
 
         var data = new StageGenerateData
         {
@@ -109,15 +109,15 @@ public class StageManager : StaticComponent<StageManager>
             startedTier = tier,
             championId = championId,
             skinId = skinId,
-            upgrades = upgrade,
-            skinBuffs = skin,
+            upgrades = upgrades,
+            skinBuffs = skinBuffs,
             highScore = highScore,
             sceneName = sceneName
         };
 
         // Throws KeyNotFoundException if the champion's upgrades have no "posion" entry; Generate
         // also needs "hp", "damage", "cooltime" and "magnetic".
-        ItemSpawner.posionIncrease = upgrade["posion"];
+        ItemSpawner.posionIncrease = upgrades["posion"];
 
         generateData = data;
 
@@ -462,8 +462,8 @@ public class StageManager : StaticComponent<StageManager>
     {
         TimeManager.Clear();
 
-        // A retry starts from the tier the run began at, capped at tier value 4.
-        var retryTier = (Tier)Mathf.Min((int)generateData.startedTier, 4);
+        // A retry starts from the tier the run began at, capped at Platinum.
+        var retryTier = (Tier)Mathf.Min((int)generateData.startedTier, (int)Tier.Platinum);
 
         // Retry rebuilds GlobalData, so revivals, buffs and score from the failed run are dropped.
         StartStage(retryTier, generateData.championId, generateData.skinId, generateData.sceneName);
@@ -487,7 +487,7 @@ public class StageManager : StaticComponent<StageManager>
     {
         var getBuff = new TransString(Translator.GetText("get_bf"));
         getBuff.AddParam("name", () => buff.GetName());
-        Toast.Float((string)getBuff);
+        Toast.Float(getBuff);
 
         globalData.buffs.Add(buff);
         AudioManager.PlaySound("buff");

@@ -30,7 +30,7 @@ public class TierBox : MonoBehaviour
             // 1 upward.
             Tier tier = (Tier)(i + 1);
             // Reached tiers are fully opaque; higher ones use fadeOutValue.
-            tierImages[i].Alpha((int)champion.tier >= (int)tier ? 1 : fadeOutValue);
+            tierImages[i].Alpha(champion.tier >= tier ? 1 : fadeOutValue);
         }
     }
     void Update()

@@ -38,7 +38,7 @@ public class TierStartButton : MonoBehaviour
         });
         rightButton.onClick.AddListener(() =>
         {
-            if (tier < Tier.Platinum)
+            if (tier < MAX_TIER)
                 SetTier(tier + 1);
         });
     }
@@ -65,7 +65,7 @@ public class TierStartButton : MonoBehaviour
         startButton.interactable = champion.CanStart(tierLimit);
         leftButton.interactable = Tier.Bronze < tier && tierLimit < tier;
         // Right is enabled only if the champion can start the next tier up.
-        rightButton.interactable = tier < Tier.Platinum && champion.CanStart(tier + 1);
+        rightButton.interactable = tier < MAX_TIER && champion.CanStart(tier + 1);
         if (fading != null && fading.IsPlaying())
         {
             fading.Kill();

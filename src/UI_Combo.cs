@@ -50,8 +50,7 @@ public class UI_Combo : MonoBehaviour
 
 		// Gauge is the remaining share of the combo window, e.g. life 1.5 of refreshLife 3 fills
 		// half.
-		float gua = combo.life / combo.refreshLife;
-		guageImage.fillAmount = gua;
+		guageImage.fillAmount = combo.life / combo.refreshLife;
 		comboIntText.gameObject.SetActive (combo.combo != 0);
 		comboStringText.gameObject.SetActive (combo.combo != 0);
 	}

@@ -124,10 +124,10 @@ public class UI_Player : MonoBehaviour
         goldText.text = champion.gold.ToString();
         gemText.text = player.gem.ToString();
 
-        var adGemFlag = player.CanAdGem();
-        adGemButton.interactable = adGemFlag;
-        adGemCreditText.gameObject.SetActive(adGemFlag);
-        adGemTimeText.gameObject.SetActive(!adGemFlag);
+        var canAdGem = player.CanAdGem();
+        adGemButton.interactable = canAdGem;
+        adGemCreditText.gameObject.SetActive(canAdGem);
+        adGemTimeText.gameObject.SetActive(!canAdGem);
         if (player.CanAdGem())
         {
             adGemCreditText.text = "+" + player.adGem;
@@ -139,10 +139,10 @@ public class UI_Player : MonoBehaviour
             adGemTimeText.text = $"{player.remainingAdGemTime.Minutes:D2}:{player.remainingAdGemTime.Seconds:D2}";
         }
 
-        var adGoldFlag = champion.CanAdGold();
-        adGoldButton.interactable = adGoldFlag;
-        adGoldCreditText.gameObject.SetActive(adGoldFlag);
-        adGoldTimeText.gameObject.SetActive(!adGoldFlag);
+        var canAdGold = champion.CanAdGold();
+        adGoldButton.interactable = canAdGold;
+        adGoldCreditText.gameObject.SetActive(canAdGold);
+        adGoldTimeText.gameObject.SetActive(!canAdGold);
         if (champion.CanAdGold())
         {
             adGoldCreditText.text = "+" + champion.adGold;

@@ -60,7 +60,7 @@ public class UI_Stage : MonoBehaviour
 	private Dictionary<Buff, UI_Buff> buffs; 
 
 	private Stage stage;
-	private GameObjectPool<UI_Buff> pools;
+	private GameObjectPool<UI_Buff> buffPool;
 
 	void Awake()
 	{
@@ -69,7 +69,7 @@ public class UI_Stage : MonoBehaviour
 		buffs = new Dictionary<Buff, UI_Buff>();
 		// Buff icons are pooled; each reuse reparents to the holder and moves to the end so new
 		// buffs appear last.
-		pools = new GameObjectPool<UI_Buff>(buffPrefab, 5, buff=> buff.transform.SetParent(buffHolder, false), buff=> buff.transform.SetAsLastSibling());
+		buffPool = new GameObjectPool<UI_Buff>(buffPrefab, 5, buff=> buff.transform.SetParent(buffHolder, false), buff=> buff.transform.SetAsLastSibling());
 
 		// Stage may finish setup before or after this Awake, so either bind now or wait for its
 		// event.
@@ -144,10 +144,10 @@ public class UI_Stage : MonoBehaviour
 			fade = Mathf.Lerp(0, maxDamageFade, attention / minHpRate);
 		}
 
-		Sequence q = DOTween.Sequence();
+		Sequence sequence = DOTween.Sequence();
 		// Flash brighter by damageFade, then settle at the level matching the remaining hp.
-		q.Append(damagedImage.DOFade(fade + damageFade, damageFadingTime));
-		q.Append(damagedImage.DOFade(fade, damageFadingTime));
+		sequence.Append(damagedImage.DOFade(fade + damageFade, damageFadingTime));
+		sequence.Append(damagedImage.DOFade(fade, damageFadingTime));
 	}
 
 	private void Healed()
@@ -179,7 +179,7 @@ public class UI_Stage : MonoBehaviour
 
 	private void AddBuff(Buff buff)
 	{
-		UI_Buff ui_buff = pools.GetPooledObject();
+		UI_Buff ui_buff = buffPool.GetPooledObject();
 		ui_buff.SetBuff(buff);
 		// Dictionary.Add throws if the same buff is added twice without removal.
 		buffs.Add(buff, ui_buff);

@@ -118,7 +118,7 @@ public class UI_Upgrade : MonoBehaviour {
             .SkipWhile( _ => upgrade == null )
             .Select( _ => upgrade.IsUnlocked() )
             .DistinctUntilChanged()
-            .Subscribe( flag => unlockPanel.gameObject.SetActive( !flag ) )
+            .Subscribe( isUnlocked => unlockPanel.gameObject.SetActive( !isUnlocked ) )
             .AddTo( this );
         Observable.EveryUpdate()
             .SkipWhile( _ => upgrade == null )

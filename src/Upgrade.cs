@@ -60,8 +60,7 @@ public class Upgrade : Product, ISave {
 
     public JSONObject ToSaveData() { 
         // Saved as a bare number rather than an object.
-        JSONObject result = new JSONObject(level);
-        return result;
+        return new JSONObject(level);
     }
 
     public void FromSaveData(JSONObject json) {

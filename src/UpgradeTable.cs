@@ -39,8 +39,7 @@ public class UpgradeTable : SingletonScriptableObject<UpgradeTable> {
 	}
 
 	public static UpgradeData GetUpgradeData(string upgradeId) {
-		var data = instance.upgradeDatas;
-		foreach (UpgradeData d in data) {
+		foreach (UpgradeData d in instance.upgradeDatas) {
 			if (d.id == upgradeId) {
 				return d;
 			}
