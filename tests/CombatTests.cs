@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The combat core (issue 5) in a tier stage started from the lobby, then the rules under it.</summary>
+/// <summary>The combat core in a tier stage started from the lobby, then the rules under it.</summary>
 public class CombatTests
 {
     [Fact]

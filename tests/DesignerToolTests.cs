@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The designer's tools (issue 9): LevelDrawer in its scene and the inspector [Button] methods.</summary>
+/// <summary>The designer's tools: LevelDrawer in its scene and the inspector [Button] methods.</summary>
 public class DesignerToolTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the lobby jobs rest on: credits, purchase conditions, saves, quest progress.</summary>
+/// <summary>The rules the lobby rests on: credits, purchase conditions, saves, quest progress.</summary>
 public class LobbyRuleTests
 {
     static ChampionCard Jinx => Player.instance.GetChampion("jinx");

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lobby jobs (issue 7), each driven through the StoreScene the host builds.</summary>
+/// <summary>The lobby's features, each driven through the StoreScene the host builds.</summary>
 public class LobbyTests
 {
     /// <summary>Boots on the folder (fresh if null) and goes from the title to the lobby.</summary>

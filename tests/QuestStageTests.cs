@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The quest stages (issue 9): the tutorial, the event stage, arrive triggers and speeches.</summary>
+/// <summary>The quest stages: the tutorial, the event stage, arrive triggers and speeches.</summary>
 public class QuestStageTests
 {
     /// <summary>A lobby whose quest chain is at questId (saved as the game saves it), seeded.</summary>

@@ -101,7 +101,7 @@ public static class Play
     public static string WalkToBoss(Session s) => WalkUntil(s, () => Find<GamePad>() == null);
 }
 
-/// <summary>The stage jobs (issue 8) through the StageScene the host builds, then the rules under them.</summary>
+/// <summary>Stage play through the StageScene the host builds, then the rules under it.</summary>
 public class StageTests
 {
     [Fact]

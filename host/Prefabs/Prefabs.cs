@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Builds every prefab the game loads (the contract's "Resource paths") and registers it with
+/// Builds every prefab the game loads (every Resources path it uses) and registers it with
 /// Resources. Like the scenes, prefabs are not files: this code makes them, parked under the
 /// engine's hidden asset root, with only the fields the game's code reads.
 /// </summary>

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Prefabs
 {
-    /// <summary>Widths of the sets; the scene builders reuse them for hand-placed sets.</summary>
+    /// <summary>Widths of the sets.</summary>
     public const float StartWidth = 20f, MiddleWidth = 24f, JungleWidth = 24f, BossWidth = 30f;
 
     /// <summary>

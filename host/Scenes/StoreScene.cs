@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class StoreSceneBuilder
 {
-    static Sprite S(string name) => Resources.Load<Sprite>("Sprites/UI/" + name);
+    static Sprite UiSprite(string name) => Resources.Load<Sprite>("Sprites/UI/" + name);
     static AudioClip Click => Resources.Load<AudioClip>("Sounds/button_click");
 
     public static void BuildScene()
@@ -20,12 +20,12 @@ public static class StoreSceneBuilder
         LobbyScenes.Camera();
         var root = Build.Root("Lobby");
         var lobby = root.AddComponent<UI_Player>();
-        var B = new Builder(root, lobby);
-        B.Make();
+        var builder = new Builder(root, lobby);
+        builder.Make();
         Build.Wire(root);
-        B.AfterWire();
+        builder.AfterWire();
         LobbyScenes.FloatingButtons(root);
-        B.Hide();
+        builder.Hide();
         Build.Activate(root);
     }
 
@@ -296,7 +296,7 @@ public static class StoreSceneBuilder
         static Image Image(GameObject parent, string name, string sprite)
         {
             var img = Build.Add<Image>(parent, name);
-            img.sprite = S(sprite);
+            img.sprite = UiSprite(sprite);
             return img;
         }
 

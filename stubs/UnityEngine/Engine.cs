@@ -389,19 +389,19 @@ namespace UnityEngine
             foreach (var co in coroutines)
             {
                 if (co.done) continue;
-                bool go;
-                if (phase == WaitKind.Fixed) go = co.kind == WaitKind.Fixed;
-                else if (phase == WaitKind.EndOfFrame) go = co.kind == WaitKind.EndOfFrame;
-                else if (co.frame >= Time.frameCount) go = false;
+                bool due;
+                if (phase == WaitKind.Fixed) due = co.kind == WaitKind.Fixed;
+                else if (phase == WaitKind.EndOfFrame) due = co.kind == WaitKind.EndOfFrame;
+                else if (co.frame >= Time.frameCount) due = false;
                 else switch (co.kind)
                 {
-                    case WaitKind.NextFrame: go = true; break;
-                    case WaitKind.Seconds: go = Time.CurrentTime + 1e-5 >= co.until; break;
-                    case WaitKind.Coroutine: go = ((Coroutine)co.waitObj).done; break;
-                    case WaitKind.Async: go = ((AsyncOperation)co.waitObj).isDone; break;
-                    default: go = false; break;
+                    case WaitKind.NextFrame: due = true; break;
+                    case WaitKind.Seconds: due = Time.CurrentTime + 1e-5 >= co.until; break;
+                    case WaitKind.Coroutine: due = ((Coroutine)co.waitObj).done; break;
+                    case WaitKind.Async: due = ((AsyncOperation)co.waitObj).isDone; break;
+                    default: due = false; break;
                 }
-                if (go) ready.Add(co);
+                if (due) ready.Add(co);
             }
             foreach (var co in ready) if (!co.done) Advance(co);
         }
