@@ -8,7 +8,7 @@ public class MonsterAnimator : CharacterAnimator
 {
 	[SerializeField]
 	bool useSkin;
-	[ShowIfAttribute("useSkin", true)]
+	[ShowIf("useSkin", true)]
 	[SerializeField]
 	Dictionary<string, GameObject> skins;
 
