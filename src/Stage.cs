@@ -296,6 +296,14 @@ public abstract class Stage : MonoBehaviour
 
     protected virtual void Update()
     {
+        progress = GetProgress();
+    }
+
+    /// <summary>
+    /// The sets before the champion's, plus its fraction across the current one.
+    /// </summary>
+    private float GetProgress()
+    {
         var left = currentSet.transform.position.x + currentSet.left;
         var right = currentSet.transform.position.x + currentSet.right;
         // This set's share of the level: the champion's fraction across the set, divided by
@@ -303,7 +311,7 @@ public abstract class Stage : MonoBehaviour
         var setProgress = Mathf.InverseLerp(left, right, champion.transform.position.x) / mapLength;
 
         // The slot index counts from 1 here; index 0 makes the first term negative.
-        progress = ((float)(GetChampionPositionIndex() - 1) / mapLength) + setProgress;
+        return ((float)(GetChampionPositionIndex() - 1) / mapLength) + setProgress;
     }
 
     protected IEnumerator ProgressUpdating()
@@ -315,11 +323,9 @@ public abstract class Stage : MonoBehaviour
             // This value is overwritten a few lines below.
             progress = Mathf.InverseLerp(0, lastPositionX, champion.transform.position.x);
             var index = GetChampionPositionIndex();
-            var currentSet = this.currentSet;
 
-            // The same share as in Update: the sets before this one, plus the champion's fraction
-            // across it.
-            progress = (float)(GetChampionPositionIndex() - 1) / mapLength + Mathf.InverseLerp(currentSet.transform.position.x + currentSet.left, currentSet.transform.position.x + currentSet.right, champion.transform.position.x) / mapLength;
+            // The same share as in Update.
+            progress = GetProgress();
 
             // ignore same index
             if (this.index == index) continue;
