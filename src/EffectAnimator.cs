@@ -13,16 +13,12 @@ public class EffectAnimator : PoolableObject
 
     public static EffectAnimator Play(string effectName, Vector3 position)
     {
-        var effect = Play(effectName, position, Quaternion.identity);
-        effect.transform.localScale = Vector3.one;
-        return effect;
+        return Play(effectName, position, Quaternion.identity, Vector3.one);
     }
 
     public static EffectAnimator Play(string effectName, Vector3 position, Vector3 scale)
     {
-        var effect = Play(effectName, position, Quaternion.identity);
-        effect.transform.localScale = scale;
-        return effect;
+        return Play(effectName, position, Quaternion.identity, scale);
     }
 
     public static EffectAnimator Play(string effectName, Vector3 position, Quaternion rotation)
