@@ -66,8 +66,7 @@ public class Buff {
 
         // Timed buffs nest the short text inside the "bf_during" template together with the
         // duration.
-        var duringTemplate = Translator.GetText("bf_during");
-        content = new TransString(duringTemplate);
+        content = new TransString(Translator.GetText("bf_during"));
         content.AddParam("during", () => during);
         content.AddParam("value", () => miniContent);
 

@@ -156,7 +156,7 @@ public class Credit : ISave
             throw new Exception("Credit < 0 ..." + value);
         }
 
-        return new Credit(c1.type, c1.value - c2.value);
+        return new Credit(c1.type, value);
     }
 
     public static Credit operator +(Credit c, int value)
